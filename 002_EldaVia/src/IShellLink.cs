@@ -1,0 +1,33 @@
+using System.Runtime.InteropServices;
+using System.Text;
+using IWshRuntimeLibrary;
+
+namespace EldaVia;
+
+/// <summary>
+/// The native COM interface for reading Windows shell links (.lnk files)
+/// </summary>
+[ComImport]
+[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+[Guid("000214F9-0000-0000-C000-000000000046")]
+internal interface IShellLink
+{
+   void GetPath([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszFile, int cchMaxPath, out nint pfd, int fFlags);
+   void GetIDList(out nint ppidl);
+   void SetIDList(nint pidl);
+   void GetDescription([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszName, int cchMaxName);
+   void SetDescription([MarshalAs(UnmanagedType.LPWStr)] string pszName);
+   void GetWorkingDirectory([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszDir, int cchMaxPath);
+   void SetWorkingDirectory([MarshalAs(UnmanagedType.LPWStr)] string pszDir);
+   void GetArguments([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszArgs, int cchMaxPath);
+   void SetArguments([MarshalAs(UnmanagedType.LPWStr)] string pszArgs);
+   void GetHotkey(out short pwHotkey);
+   void SetHotkey(short wHotkey);
+   void GetShowCmd(out int piShowCmd);
+   void SetShowCmd(int iShowCmd);
+   void GetIconLocation([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszIconPath, int cchIconPath, out int piIcon);
+   void SetIconLocation([MarshalAs(UnmanagedType.LPWStr)] string pszIconPath, int iIcon);
+   void SetRelativePath([MarshalAs(UnmanagedType.LPWStr)] string pszPathRel, int dwReserved);
+   void Resolve(nint hwnd, int fFlags);
+   void SetPath([MarshalAs(UnmanagedType.LPWStr)] string pszFile);
+}
