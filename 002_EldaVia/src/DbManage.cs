@@ -7,7 +7,7 @@ using System.Data.SQLite;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using static EldaVia.MainForm;
+using static EldaVia.BasketForm;
 
 namespace EldaVia
 {

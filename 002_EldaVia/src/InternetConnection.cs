@@ -56,7 +56,7 @@ namespace EldaVia
             }
         }
 
-        static SocketsHttpHandler handler = new SocketsHttpHandler();
+        static HttpClientHandler handler = new HttpClientHandler();
 
         public static async Task<bool> IsUrlAccessible(string p_url)
         {
@@ -72,7 +72,7 @@ namespace EldaVia
             switch (response.StatusCode)
             {
                 case HttpStatusCode.OK: return true; // Site OK
-                case HttpStatusCode.PermanentRedirect:
+                case (HttpStatusCode)308:
                 case HttpStatusCode.Found: QuaneLio.Note.Display("redirected", 3000); return true; // Redirected sites
                 default: QuaneLio.Note.Display(QuaneLio.EnumExtensionMethods.GetEnumDescription(response.StatusCode), 3000); return false;
             }
@@ -97,9 +97,9 @@ namespace EldaVia
                 switch (statusCode)
                 {
                     case HttpStatusCode.OK: result = CheckResult.OK; break;
-                    case HttpStatusCode.PermanentRedirect:
+                    case (HttpStatusCode)308:
                     case HttpStatusCode.Found: result = CheckResult.Redirected; break;
-                    case HttpStatusCode.TooManyRequests: result = CheckResult.Url_not_accessible; break;
+                    case (HttpStatusCode)429: result = CheckResult.Url_not_accessible; break;
                     case HttpStatusCode.RequestTimeout: result = CheckResult.Timeout; break;
                     case HttpStatusCode.Unauthorized:
                     case HttpStatusCode.Forbidden: result = CheckResult.OK; break;

@@ -1,4 +1,3 @@
-using Rod = QuaneLio.RoOSHelper;
 using InfoBox = QuaneLio.InfoBox;
 using Microsoft.Win32;
 using SkiaSharp;
@@ -98,12 +97,10 @@ namespace EldaVia
     {
       Application.EnableVisualStyles();
       Application.SetCompatibleTextRenderingDefault(false);
-      Application.SetHighDpiMode(HighDpiMode.SystemAware);
 
       AppMetrics = new MetricsDict();
       AppMetrics = UiMetrics.ReadMetricsDict();
 
-      Application.SetHighDpiMode(HighDpiMode.PerMonitorV2);
     }
 
     ///-------------------------------------------------------------------

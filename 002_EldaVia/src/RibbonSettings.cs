@@ -67,7 +67,7 @@ namespace EldaVia
             }
             finally
             {
-                DbManage.CloseMainConnection(close: true, "ris59");
+                DbManage.CloseMainConnection(p_cleanup: true, "ris59");
             }
 
             FillRibbonSettings(p_style);
@@ -159,7 +159,7 @@ namespace EldaVia
             }
             finally
             {
-                DbManage.CloseMainConnection(close: true, "set261");
+                DbManage.CloseMainConnection(p_cleanup: true, "set261");
             }
             return retVal;
         }
