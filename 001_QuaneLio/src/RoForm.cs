@@ -457,10 +457,10 @@ public class RoForm : Form
         }
 
         if (ShowTitlebar & ShowTitlebarText & !string.IsNullOrEmpty(TitlebarText))
-            TextRenderer.DrawText(e.Graphics, TitlebarText, TitleTextFont, titleRectangle, TitleTextColor, tf);
+            TextRenderer.DrawText(e.Graphics, TitlebarText, TitleTextFont ?? Font, titleRectangle, TitleTextColor, tf);
 
         if (ShowFooterbar & ShowFooterbarText & !string.IsNullOrEmpty(FooterbarText))
-            TextRenderer.DrawText(e.Graphics, FooterbarText, FooterTextFont, rectFooterbar, FooterTextColor, tf);
+            TextRenderer.DrawText(e.Graphics, FooterbarText, FooterTextFont ?? Font, rectFooterbar, FooterTextColor, tf);
     }
 
     /// <summary>

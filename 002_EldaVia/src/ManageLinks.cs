@@ -682,7 +682,7 @@ namespace EldaVia
 			int _rowCount = _dt.Rows.Count;
 			if (_rowCount == 0)
 			{
-				return _linkzList;
+				return LinkList = _linkzList;
 			}
 			try
 			{
@@ -756,7 +756,7 @@ namespace EldaVia
 				DbManage.CloseMainConnection(false, "mal452");
 				selectCommand.Dispose();
 			}
-			return _linkzList;
+			return LinkList = _linkzList;
 		} // end of ReadLinkzFromDatabaseToList
 		internal static Bitmap? SetDotOnIcon(Bitmap p_bitmap)
 		{

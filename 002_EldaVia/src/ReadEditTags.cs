@@ -63,7 +63,7 @@ class ManageTags
         {
             DbManage.CloseMainConnection(false, "mat59");
         }
-        return tagsList;
+        return TagsList = tagsList;
     }   // End of method ReadTagsFromDatabaseToList
 
     internal static List<int> ReadTagIdsOfLink(int p_linkId)
