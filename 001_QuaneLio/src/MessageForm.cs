@@ -484,6 +484,7 @@ namespace QuaneLio {
         private void Btn1Click(object sender, EventArgs e)
         {
             KeepAlive = false;
+            this.DialogResult = btn1.DialogResult;
             this.Close();
         }
 
@@ -493,6 +494,7 @@ namespace QuaneLio {
         private void Btn2Click(object sender, EventArgs e)
         {
             KeepAlive = false;
+            this.DialogResult = btn2.DialogResult;
             this.Close();
         }
 
@@ -502,6 +504,7 @@ namespace QuaneLio {
         private void Btn3Click(object sender, EventArgs e)
         {
             KeepAlive = false;
+            this.DialogResult = btn3.DialogResult;
             this.Close();
         }
 

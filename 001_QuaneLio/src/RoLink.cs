@@ -233,19 +233,11 @@ namespace QuaneLio
 
         private void RoLinkIcon_MouseUp(object sender, MouseEventArgs e)
         {
-            // The handlers are attached to this control itself, so sender is this tile.
-            RoLink cLink = sender as RoLink;
             // Only a left-button release at exactly the press point counts as opening; any
-            // movement in between, or another button, takes the second branch.
+            // movement in between, or another button, opens nothing.
             if (e.Location == clickLocation && e.Button == MouseButtons.Left)
             {
-                MessageBox.Show("Open " + cLink.Id.ToString(), "");
-
                 openLink(this);
-            }
-            else
-            {
-                MessageBox.Show("To " + cLink.Id.ToString(), "");
             }
         }
 
@@ -255,7 +247,7 @@ namespace QuaneLio
         /// <param name="p_link">Link items which fits to the selected RoLinkIcon</param>
         private void openLink(RoLink p_link)
         {
-            MessageBox.Show("Open the link " + p_link.LinkTitle, "");
+            ManageLinks.OpenLink(p_link.Id, true);
         }
 
         #endregion Events

@@ -191,8 +191,9 @@ namespace QuaneLio
         }
 
         /// <summary>
-        /// Under a fill that is not fully opaque the parent's background and painting show
-        /// through; otherwise the fill in OnPaint covers the whole clipped area.
+        /// The parent's background and painting go first, so they show through a fill that is
+        /// not fully opaque and in the corners outside the outline (Mono does not clip the
+        /// painting to Region, and those corners would stay unpainted).
         /// </summary>
         protected override void OnPaintBackground(PaintEventArgs e)
         {
@@ -201,7 +202,7 @@ namespace QuaneLio
                 base.OnPaintBackground(e);
                 return;
             }
-            if (Transparency < 255 && Parent != null)
+            if (Parent != null)
             {
                 GraphicsState state = e.Graphics.Save();
                 e.Graphics.TranslateTransform(-Left, -Top);

@@ -22,6 +22,13 @@ namespace EldaVia
         internal CheckBox chkNeedsInternet = new() { Text = "Needs internet" };
         internal CheckBox chkShowInBar = new() { Text = "Show in links bar" };
         internal PictureBox picIcon = new() { Size = new Size(64, 64), SizeMode = PictureBoxSizeMode.Zoom };
+        internal RoButton btnTextIcon = new() { Text = "Text icon", Size = new Size(90, 30) };
+        internal RoButton btnSave = new() { Text = "Save", Size = new Size(90, 30) };
+        internal RoButton btnCancel = new() { Text = "Cancel", Size = new Size(90, 30), DialogResult = DialogResult.Cancel };
+
+        // the text icon made by MakeTextIconForm, stored on Save
+        private Bitmap newIcon;
+        private string newTextIconProps;
         #endregion
 
         public EditLink(Link p_link, bool p_isNew)
@@ -30,13 +37,14 @@ namespace EldaVia
             Text = p_isNew ? "New link" : "Edit link";
             TitlebarText = Text;
             StartPosition = FormStartPosition.CenterScreen;
-            Size = new Size(480, 420);
+            Size = new Size(480, 450);
+            Padding = new Padding(0, TitlebarHeight, 0, 0);
 
             currentLink = p_link;
             isNew = p_isNew;
             CurrentLinkTitle = p_link.Title;
 
-            var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, Padding = new Padding(8, TitlebarHeight + 8, 8, 8) };
+            var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, Padding = new Padding(8) };
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 110));
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
             AddRow(table, "Title", txbTitle);
@@ -49,9 +57,9 @@ namespace EldaVia
             AddRow(table, "", chkNeedsInternet);
             AddRow(table, "", chkShowInBar);
             AddRow(table, "Icon", picIcon);
+            AddRow(table, "", btnTextIcon);
+            btnTextIcon.Click += (s, e) => MakeTextIcon();
 
-            var btnSave = new RoButton { Text = "Save", Size = new Size(90, 30) };
-            var btnCancel = new RoButton { Text = "Cancel", Size = new Size(90, 30), DialogResult = DialogResult.Cancel };
             btnSave.Click += (s, e) => { if (SaveChanges()) { DialogResult = DialogResult.OK; Close(); } };
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 40, FlowDirection = FlowDirection.RightToLeft };
             buttons.Controls.Add(btnCancel);
@@ -65,7 +73,7 @@ namespace EldaVia
 
         private static void AddRow(TableLayoutPanel p_table, string p_label, Control p_control)
         {
-            p_control.Dock = p_control is PictureBox ? DockStyle.None : DockStyle.Fill;
+            p_control.Dock = p_control is PictureBox or RoButton ? DockStyle.None : DockStyle.Fill;
             p_table.Controls.Add(new Label { Text = p_label, AutoSize = true, Anchor = AnchorStyles.Left });
             p_table.Controls.Add(p_control);
         }
@@ -90,6 +98,19 @@ namespace EldaVia
             cmbBrowser.SelectedIndex = Math.Max(0, cmbBrowser.Items.Cast<WebBrowser>().ToList().FindIndex(b => b.BrowserId == currentLink.BrowserId));
         }
 
+        /// <summary>Make a text icon for the link; it is shown now and stored on Save</summary>
+        private void MakeTextIcon()
+        {
+            // the form sets the TextIconProps of the link it gets: give it a copy (holding the icon made so far), so that Cancel changes nothing
+            var vIconForm = new MakeTextIconForm(new Link(currentLink) { TextIconProps = newTextIconProps ?? currentLink.TextIconProps }, Settings.LinkIconSize, txbTitle.Text);
+            if (vIconForm.ShowDialog(this) == DialogResult.OK)
+            {
+                newIcon = vIconForm.ResultBitmap;
+                newTextIconProps = vIconForm.CurrentIconPropsString;
+                picIcon.Image = newIcon;
+            }
+        }
+
         /// <summary>Take the controls' values into the link and save it</summary>
         internal bool SaveChanges()
         {
@@ -102,6 +123,11 @@ namespace EldaVia
             currentLink.RunAsAdmin = chkRunAsAdmin.Checked;
             currentLink.NeedsInternet = chkNeedsInternet.Checked;
             currentLink.AddToToolbar = chkShowInBar.Checked ? Math.Max(1, currentLink.AddToToolbar) : 0;
+            if (newIcon != null)
+            {
+                currentLink.LinkIcon = newIcon;
+                currentLink.TextIconProps = newTextIconProps;
+            }
             currentLink.LastEdited = General.MakeDateStringYMDHHMMSS(DateTime.Now, false);
 
             if (!ManageLinks.SaveLink(currentLink, false))

@@ -344,11 +344,6 @@ internal static class General
         return _sb.ToString();
     } // end of CleanText
 
-    public static string QuotesFromCsharpToSqlite(string p_text)
-    {
-        return p_text?.Replace("'", "''");
-    } // end of QuotesFromCsharpToSqlite
-
     public static int BoolToSqliteBoolean(bool p_value)
     {
         return p_value ? 1 : 0;

@@ -188,6 +188,7 @@ namespace EldaVia
             txbText.Size = new System.Drawing.Size(64, 64);
             txbText.TabIndex = 0;
             txbText.KeyUp += txbText_KeyUp;
+            txbText.TextChanged += txbText_TextChanged;
             // 
             // lblFontSize
             // 

@@ -219,9 +219,9 @@ namespace EldaVia
 			var insertSQL = new System.Data.SQLite.SQLiteCommand();
 			insertSQL.Connection = DbManage.cnMainConnection;
 			insertSQL.Parameters.AddWithValue("@linkType", p_link.LinkType);
-			insertSQL.Parameters.AddWithValue("@title", General.QuotesFromCsharpToSqlite(p_link.Title));
-			insertSQL.Parameters.AddWithValue("@targetPath", General.QuotesFromCsharpToSqlite(p_link.TargetPath));
-			insertSQL.Parameters.AddWithValue("@arguments", General.QuotesFromCsharpToSqlite(p_link.Arguments));
+			insertSQL.Parameters.AddWithValue("@title", p_link.Title);
+			insertSQL.Parameters.AddWithValue("@targetPath", p_link.TargetPath);
+			insertSQL.Parameters.AddWithValue("@arguments", p_link.Arguments);
 			insertSQL.Parameters.AddWithValue("@description", "");
 			insertSQL.Parameters.AddWithValue("@addDateTime", General.MakeDateStringYMDHHMMSS(DateTime.Now, false));
 			insertSQL.Parameters.AddWithValue("@lastOpened", General.MakeDateStringYMDHHMMSS(DateTime.Now, false));
@@ -1078,7 +1078,6 @@ namespace EldaVia
 						//## arguments is a path to a document, folder or program
 						processStartInfoProgram.FileName = _link.Arguments;
 						processStartInfoProgram.UseShellExecute = true;
-						processStartInfoProgram.EnvironmentVariables.Clear();
 					}
 
 					Process.Start(processStartInfoProgram);
@@ -1316,6 +1315,7 @@ namespace EldaVia
 			// reload the bar
 			try
 			{
+				ReadLinkzFromDatabaseToList("", "", "", SearchForm.ReviewPeriod, "");
 				if (BasketForm.ProgsRibbon == null) BasketForm.ProgsRibbon = new RibbonProgsForm(1);
 				if (BasketForm.WebRibbon == null) BasketForm.WebRibbon = new RibbonProgsForm(2);
 				if (BasketForm.DocsRibbon == null) BasketForm.DocsRibbon = new RibbonProgsForm(3);
@@ -1529,7 +1529,7 @@ namespace EldaVia
 				foreach (Link _link in p_bookmarks)
 				{
 					tw.Write("<DT><A HREF=\"");
-					tw.Write(_link.TargetPath + "\"");
+					tw.Write(GetUrlFromLink(_link) + "\"");
 					if (!String.IsNullOrEmpty(_link.Description))
 					{
 						tw.Write(" DESCRIPTION=\"" + _link.Description + "\"");
@@ -1600,7 +1600,7 @@ namespace EldaVia
 					join t in p_tagsList on x.tagId equals t.TagId
 					join b in p_bookmarks on x.linkId equals b.LinkId
 					orderby t.TagName, b.Title
-					select new { tag = t.TagName, title = b.Title, targetPath = b.TargetPath, icon = b.LinkIcon32, desc = b.Description })
+					select new { tag = t.TagName, title = b.Title, targetPath = GetUrlFromLink(b), icon = b.LinkIcon32, desc = b.Description })
 					.ToList();
 				string _oldTag = "";
 				bool _dl = false;
@@ -1966,7 +1966,7 @@ namespace EldaVia
 			{
 				return null;
 			}
-			p_path = p_path.Trim().ToLower();
+			p_path = p_path.Trim();
 			var _Link = new Link();
 			_Link.Description = "";
 

@@ -228,9 +228,12 @@ namespace EldaVia
               if(currentNode != null)
               {
                 currentNode.Nodes.Add(treeNode);
+              }
+              else
+              {
                 resultTreeView.Nodes.Add(treeNode);
               }
-              else if(!isEmptyElement)
+              if(!isEmptyElement)
               {
                 currentNode = treeNode;
               }
@@ -240,10 +243,9 @@ namespace EldaVia
           else if(xmlTextReader.NodeType == XmlNodeType.EndElement)
           {
             // Close current node
-            if(xmlTextReader.Name == XmlNodeTag && currentNode.Parent != null)
+            if(xmlTextReader.Name == XmlNodeTag)
             {
               currentNode = currentNode.Parent;
-              resultTreeView.Nodes.Add(currentNode);
             }
 
           }

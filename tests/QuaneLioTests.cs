@@ -1,0 +1,236 @@
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing.Imaging;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using Photon;
+using Timer = System.Windows.Forms.Timer;
+
+namespace EldaVia.Tests;
+
+public class QuaneLioTests
+{
+    private enum Shade { [Description("Light blue")] LightBlue, Dark }
+
+    /// <summary>Raises a control's protected On... method, the way its window messages would.</summary>
+    private static void Raise(Control p_control, string p_method, EventArgs p_args) =>
+        typeof(Control).GetMethod(p_method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { p_args.GetType() }, null)
+            .Invoke(p_control, new object[] { p_args });
+
+    /// <summary>
+    /// Runs a modal call while a timer clicks p_button on the MessageForm it opens (null: leave it to
+    /// its own timeout); after 8 s a second timer closes whatever is still open, so nothing hangs.
+    /// </summary>
+    private static (DialogResult result, long ms) Modal(Func<DialogResult> p_show, string p_button)
+    {
+        var watch = Stopwatch.StartNew();
+        using var act = new Timer { Interval = 300 };
+        using var bound = new Timer { Interval = 8000 };
+        act.Tick += (s, e) =>
+        {
+            var form = Application.OpenForms.OfType<MessageForm>().FirstOrDefault(f => f.Visible);
+            if (form == null) return;
+            act.Stop();
+            ((Button)form.Controls[p_button]).PerformClick();
+        };
+        bound.Tick += (s, e) =>
+        {
+            bound.Stop();
+            foreach (var form in Application.OpenForms.OfType<MessageForm>().ToList()) { form.KeepAlive = false; form.Close(); }
+        };
+        if (p_button != null) act.Start();
+        bound.Start();
+        return (p_show(), watch.ElapsedMilliseconds);
+    }
+
+    private static long PumpUntil(Func<bool> p_done, int p_boundMs = 5000)
+    {
+        var watch = Stopwatch.StartNew();
+        while (!p_done() && watch.ElapsedMilliseconds < p_boundMs) { Application.DoEvents(); Thread.Sleep(10); }
+        return watch.ElapsedMilliseconds;
+    }
+
+    [Fact]
+    public void InfoBox_and_MessageForm_return_the_pressed_buttons_result_and_close_on_their_timeout()
+    {
+        AppStart.Ensure();
+
+        Assert.Equal(DialogResult.No, Modal(() => InfoBox.Display("Keep it?", "HQ", "Yes", DialogResult.Yes, "No", DialogResult.No, 1), "btn2").result);
+        // captions without results: the result follows the caption
+        Assert.Equal(DialogResult.Cancel, Modal(() => InfoBox.Display("Save?", "HQ", "Yes", "No", "Cancel", 1), "btn3").result);
+        Assert.Equal(DialogResult.Retry, Modal(() => new MessageForm("Again?", "HQ", "Retry", "Abort", 2).ShowDialog(), "btn1").result);
+
+        // on its timeout the form presses its default button
+        var timedOut = Modal(() => InfoBox.Display("Gone soon", "HQ", "Yes", "No", 2, 400), null);
+        Assert.InRange(timedOut.ms, 350, 6000);
+        Assert.Equal(DialogResult.No, timedOut.result);
+        Assert.Equal(DialogResult.OK, Modal(() => InfoBox.Display("Gone soon", "HQ", 300), null).result);
+    }
+
+    [Fact]
+    public void A_note_closes_itself_after_its_time_and_a_new_note_replaces_the_open_one()
+    {
+        AppStart.Ensure();
+        Note.Display("HQ first", 20000, Note.ColorGreen);
+        Note first = Application.OpenForms.OfType<Note>().Single();
+
+        Note.Display("HQ second", 400);
+        Assert.True(first.IsDisposed || !first.Visible);
+        Note second = Application.OpenForms.OfType<Note>().Single();
+        Assert.True(second.Visible);
+
+        long ms = PumpUntil(() => !Application.OpenForms.OfType<Note>().Any());
+        Assert.Empty(Application.OpenForms.OfType<Note>());
+        Assert.InRange(ms, 300, 4000);
+    }
+
+    [Fact]
+    public void Controls_keep_their_rules_numeric_steps_switch_flips_trackbar_stays_in_range()
+    {
+        AppStart.Ensure();
+        var upDown = new RoNumericUpDown { Step = 5 };
+        Control text = upDown.Controls["textBox1"];
+        Raise(upDown.pxbUp, "OnClick", EventArgs.Empty);
+        Raise(upDown.pxbUp, "OnClick", EventArgs.Empty);
+        Assert.Equal("10", text.Text);
+        text.Text = "7";
+        Raise(upDown.pxbDown, "OnClick", EventArgs.Empty);
+        Assert.Equal("2", text.Text);
+
+        var roSwitch = new RoSwitch();
+        Raise(roSwitch, "OnClick", EventArgs.Empty);
+        Assert.True(roSwitch.Checked);
+        Raise(roSwitch, "OnClick", EventArgs.Empty);
+        Assert.False(roSwitch.Checked);
+        roSwitch.Enabled = false;
+        Raise(roSwitch, "OnClick", EventArgs.Empty);
+        Assert.False(roSwitch.Checked);
+
+        var trackbar = new RoTrackbar { MinValue = 2, MaxValue = 10, Value = 15 };
+        Assert.Equal(10, trackbar.Value);
+        Assert.Equal("10", trackbar.Text);
+        trackbar.Value = -4;
+        Assert.Equal(2, trackbar.Value);
+        trackbar.Value = 9;
+        Raise(trackbar, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 0, 0, 120));
+        Assert.Equal(10, trackbar.Value);
+        trackbar.Value = 3;
+        Raise(trackbar, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 0, 0, -120));
+        Assert.Equal(2, trackbar.Value);
+    }
+
+    [Fact]
+    public void Labels_and_list_items_clone_and_order_by_their_text()
+    {
+        AppStart.Ensure();
+        var label = new RoLabel { Text = "beta", LabelId = 7, BorderWidth = 3, BorderColor = Color.Red, Style = RoLabel.Styles.Trapezium };
+        RoLabel copy = label.Clone();
+        Assert.NotSame(label, copy);
+        Assert.Equal(("beta", 7, 3, Color.Red, RoLabel.Styles.Trapezium), (copy.Text, copy.LabelId, copy.BorderWidth, copy.BorderColor, copy.Style));
+
+        var labels = new List<RoLabel> { label, new RoLabel { Text = "gamma" }, new RoLabel { Text = "alpha" } };
+        labels.Sort(new LabelComparer());
+        Assert.Equal(new[] { "alpha", "beta", "gamma" }, labels.Select(l => l.Text));
+
+        // CheckedListBoxItem compares like RoLabel.CompareTo: by text alone, the other item's text first
+        var items = new List<CheckedListBoxItem> { new("b", 1, true), new("c", 3), new("a", 2, true) };
+        items.Sort();
+        Assert.Equal(new[] { "c", "b", "a" }, items.Select(i => i.ToString()));
+    }
+
+    [Fact]
+    public void GetEnumDescription_gives_the_description_or_else_the_name()
+    {
+        AppStart.Ensure();
+        Assert.Equal("Light blue", Shade.LightBlue.GetEnumDescription());
+        Assert.Equal("Dark", Shade.Dark.GetEnumDescription());
+        Assert.Equal("NotFound", HttpStatusCode.NotFound.GetEnumDescription());
+    }
+
+    [Fact]
+    public void ColorBar_starts_red_at_the_left_and_adds_a_grey_strip_when_asked()
+    {
+        AppStart.Ensure();
+        using Bitmap bar = ColorBar.MakeColorBar(120, 40, false);
+        using Bitmap grey = ColorBar.MakeColorBar(120, 40, true);
+
+        Color left = bar.GetPixel(0, 5);
+        Assert.True(left.R > 200 && left.G < 60 && left.B < 60, left.ToString());
+        Color middle = bar.GetPixel(60, 5);
+        Assert.True(middle.B > 150 || middle.G > 150, middle.ToString());
+        Assert.Equal(bar.GetPixel(0, 35), left);
+
+        Assert.Equal(grey.GetPixel(60, 5), middle);
+        Color stripLeft = grey.GetPixel(1, 35), stripRight = grey.GetPixel(118, 35), stripMiddle = grey.GetPixel(60, 35);
+        Assert.True(stripLeft.GetBrightness() < 0.1 && stripRight.GetBrightness() > 0.9, stripLeft + " " + stripRight);
+        Assert.True(stripMiddle.R == stripMiddle.G && stripMiddle.G == stripMiddle.B, stripMiddle.ToString());
+    }
+
+    [Fact]
+    public void Photon_tags_a_comment_that_reads_back_and_AddComment_keeps_the_file_when_it_cannot()
+    {
+        AppStart.Ensure();
+        const string comment = "Grüße aus HQ";
+        // the tagging step: the comment takes the place of an existing metadata item and reads back
+        var png = new MemoryStream();
+        new Bitmap(8, 8).Save(png, ImageFormat.Png);
+        using var tagged = (Bitmap)Image.FromStream(png);
+        Assert.True(ExifTools.AddProperty(tagged, 37510, 1, Encoding.UTF8.GetBytes(comment)));
+        Assert.Equal(comment, Encoding.UTF8.GetString(tagged.GetPropertyItem(37510).Value));
+        Assert.False(ExifTools.AddProperty(new Bitmap(8, 8), 37510, 1, Encoding.UTF8.GetBytes(comment)));
+
+        // Mono's libgdiplus writes no metadata when it encodes a JPEG, so AddComment's re-encoded copy
+        // has no item to reuse: it returns false and must leave the photo as it was, with no backup.
+        string folder = Path.Combine(Path.GetTempPath(), "hq-exif-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        string path = Path.Combine(folder, "pic.jpg");
+        using (var bmp = new Bitmap(32, 24)) bmp.Save(path, ImageFormat.Jpeg);
+        byte[] original = File.ReadAllBytes(path);
+
+        Assert.False(ExifTools.AddComment(path, comment));
+        Assert.Equal(original, File.ReadAllBytes(path));
+        Assert.False(File.Exists(Path.Combine(folder, "pic$.jpg")));
+    }
+
+    [Fact]
+    public void RoPanel_collapses_to_its_collapsed_width_and_expands_back()
+    {
+        AppStart.Ensure();
+        using var form = new Form { Size = new Size(400, 300) };
+        var panel = new RoPanel { Collapsable = true, Titlebar = true, Bounds = new Rectangle(5, 5, 200, 120), CollapsedWidth = 40 };
+        var starter = new RoPanel { Collapsable = true, StartCollapsed = true, Bounds = new Rectangle(220, 5, 150, 120), CollapsedWidth = 30 };
+        var fixedPanel = new RoPanel { Bounds = new Rectangle(5, 150, 180, 100), CollapsedWidth = 20 };
+        form.Controls.AddRange(new Control[] { panel, starter, fixedPanel });
+        form.Show();
+        Application.DoEvents();
+
+        Assert.Equal((30, true), (starter.Width, starter.Collapsed));
+        starter.Collapsed = false;
+        Assert.Equal(150, starter.Width);
+
+        panel.Collapsed = true;
+        Assert.Equal(40, panel.Width);
+        panel.Collapsed = true;
+        panel.Collapsed = false;
+        Assert.Equal((200, false), (panel.Width, panel.Collapsed));
+        // a click in the title bar toggles it, one below does not
+        Raise(panel, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 50, 5, 0));
+        Assert.Equal(40, panel.Width);
+        Raise(panel, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 20, 60, 0));
+        Assert.Equal(40, panel.Width);
+
+        fixedPanel.Collapsed = true;
+        Assert.Equal((180, false), (fixedPanel.Width, fixedPanel.Collapsed));
+
+        // painted: the fill inside the rounded outline, the parent in the corner outside it
+        form.BackColor = Color.Yellow;
+        fixedPanel.BackColor = Color.Blue;
+        using var shot = new Bitmap(180, 100);
+        fixedPanel.DrawToBitmap(shot, new Rectangle(0, 0, 180, 100));
+        Assert.Equal(Color.Yellow.ToArgb(), shot.GetPixel(0, 0).ToArgb());
+        Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(90, 50).ToArgb());
+        Assert.Equal(new RectangleF(0, 0, 180, 100), fixedPanel.ControlPath.GetBounds());
+        form.Close();
+    }
+}
