@@ -146,8 +146,8 @@ namespace EldaVia
             };
 
             mnuMergeInto = new ToolStripMenuItem("Merge into");
-            tagMenu.Items.Add("New tag...", null, (s, e) => { string name = AskName("New tag", ""); if (name != null) NewTag(name); });
-            tagMenu.Items.Add("Rename...", null, (s, e) => { Tag tag = SelectedTag; string name = AskName("Rename tag", tag.TagName); if (name != null) RenameTag(tag, name); });
+            tagMenu.Items.Add("New tag...", null, (s, e) => NewTag(AskName("New tag", "")));
+            tagMenu.Items.Add("Rename...", null, (s, e) => RenameTag(SelectedTag, AskName("Rename tag", SelectedTag.TagName)));
             tagMenu.Items.Add(mnuMergeInto);
             tagMenu.Items.Add("Remove from all links", null, (s, e) => RemoveTagFromAllLinks(SelectedTag));
             tagMenu.Items.Add("Delete", null, (s, e) => DeleteTag(SelectedTag));
@@ -408,22 +408,8 @@ namespace EldaVia
             RefreshLists();
         }
 
-        /// <summary>Ask for a name; null when cancelled</summary>
-        private string AskName(string p_title, string p_name)
-        {
-            using var dialog = new RoForm { TitlebarText = p_title, Size = new Size(300, 110), Location = General.CursorPos(-150, -20), TopMost = TopMost };
-            dialog.Padding = new Padding(8, dialog.TitlebarHeight + 6, 8, 8);
-            var txbName = new TextBox { Text = p_name, Dock = DockStyle.Top };
-            var btnOk = new RoButton { Text = "OK", Size = new Size(70, 26), DialogResult = DialogResult.OK };
-            var btnCancel = new RoButton { Text = "Cancel", Size = new Size(70, 26), DialogResult = DialogResult.Cancel };
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.RightToLeft };
-            buttons.Controls.AddRange(new Control[] { btnCancel, btnOk });
-            dialog.Controls.Add(txbName);
-            dialog.Controls.Add(buttons);
-            dialog.AcceptButton = btnOk;
-            dialog.CancelButton = btnCancel;
-            return dialog.ShowDialog(this) == DialogResult.OK ? txbName.Text : null;
-        }
+        /// <summary>Ask for a name; "" when cancelled</summary>
+        private static string AskName(string p_title, string p_name) => Microsoft.VisualBasic.Interaction.InputBox("Name of the tag", p_title, p_name);
         #endregion Tag menu
 
     } // end of class SearchForm
