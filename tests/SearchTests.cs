@@ -72,7 +72,9 @@ public class SearchTests
         int before = ManageLinks.ReadLinkFromDb(link.LinkId).OpenCount;
         Assert.Equal(1, form.OpenLinks([link]));
         Assert.True(WaitFor(() => File.Exists(output)));
-        Assert.Equal(before + 1, ManageLinks.ReadLinkFromDb(link.LinkId).OpenCount);
+        Link opened = ManageLinks.ReadLinkFromDb(link.LinkId);
+        Assert.Equal(before + 1, opened.OpenCount);
+        Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d$", opened.LastOpened);   // sorts with the other dates
         form.Close();
     }
 

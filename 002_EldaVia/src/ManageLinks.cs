@@ -1188,7 +1188,7 @@ namespace EldaVia
 				{
 					_openCount++;
 					var updateCommand = new System.Data.SQLite.SQLiteCommand(DbManage.cnMainConnection);
-					string updateSQL = "UPDATE linkz SET openCount = " + _openCount.ToString() + ", lastOpened = '" + System.DateTime.Now.ToString() + "' WHERE linkId = " + p_linkId.ToString() + ";";
+					string updateSQL = "UPDATE linkz SET openCount = " + _openCount.ToString() + ", lastOpened = '" + General.MakeDateStringYMDHHMMSS(System.DateTime.Now, false) + "' WHERE linkId = " + p_linkId.ToString() + ";";
 					updateCommand.CommandText = updateSQL;
 					updateCommand.ExecuteNonQuery();
 					_OK = true;
