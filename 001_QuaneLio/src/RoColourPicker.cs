@@ -42,7 +42,6 @@ namespace QuaneLio
             colorBar = ColorBar.MakeColorBar(300, 60, p_grayScale);
 
             TitlebarText = "Pick a colour";
-            TitleTextFont = Font;
             Resizeable = false;
             StartPosition = FormStartPosition.CenterScreen;
             ShowInTaskbar = false;
@@ -62,25 +61,8 @@ namespace QuaneLio
             lblColor.Location = new Point(10, pxbColorBar.Bottom + 10);
             lblColor.Size = new Size(60, 28);
 
-            btnCancel = new RoButton();
-            btnCancel.Text = "Cancel";
-            btnCancel.Style = RoButton.Styles.RoundedCorners;
-            btnCancel.BackColor = Color.FromArgb(200, 225, 230);
-            btnCancel.BorderColor = Color.DarkGray;
-            btnCancel.BorderWidth = 1;
-            btnCancel.DialogResult = DialogResult.Cancel;
-            btnCancel.Location = new Point(150, pxbColorBar.Bottom + 10);
-            btnCancel.Size = new Size(75, 28);
-
-            btnOK = new RoButton();
-            btnOK.Text = "OK";
-            btnOK.Style = RoButton.Styles.RoundedCorners;
-            btnOK.BackColor = Color.FromArgb(200, 225, 230);
-            btnOK.BorderColor = Color.DarkGray;
-            btnOK.BorderWidth = 1;
-            btnOK.DialogResult = DialogResult.OK;
-            btnOK.Location = new Point(235, pxbColorBar.Bottom + 10);
-            btnOK.Size = new Size(75, 28);
+            btnCancel = MakeButton("Cancel", DialogResult.Cancel, new Point(150, pxbColorBar.Bottom + 10));
+            btnOK = MakeButton("OK", DialogResult.OK, new Point(235, pxbColorBar.Bottom + 10));
 
             AcceptButton = btnOK;
             CancelButton = btnCancel;
@@ -88,6 +70,20 @@ namespace QuaneLio
             Controls.Add(lblColor);
             Controls.Add(btnCancel);
             Controls.Add(btnOK);
+        }
+
+        private static RoButton MakeButton(string p_text, DialogResult p_result, Point p_location)
+        {
+            var button = new RoButton();
+            button.Text = p_text;
+            button.Style = RoButton.Styles.RoundedCorners;
+            button.BackColor = Color.FromArgb(200, 225, 230);
+            button.BorderColor = Color.DarkGray;
+            button.BorderWidth = 1;
+            button.DialogResult = p_result;
+            button.Location = p_location;
+            button.Size = new Size(75, 28);
+            return button;
         }
 
         /// <summary>
