@@ -249,7 +249,6 @@ namespace EldaVia
             basketMenu.Items.Add("Exit", null, (s, e) => Close());
             basketMenu.Opening += (s, e) => ShowMenuStates();
             ContextMenuStrip = basketMenu;
-            FillBrowsersMenu();
         }
 
         private ToolStripMenuItem AddCheckItem(string p_text, Action<bool> p_setter)
