@@ -244,4 +244,54 @@ public class SearchTests
         if (oldSearchPage > 0) ManageLinks.SetAsSearchPage(oldSearchPage); else ManageLinks.ClearSearchPage();
         form.Close();
     }
+
+    [Fact]
+    public void A_refill_paints_the_tag_list_with_its_checks_and_the_grid_with_its_rows_at_once()
+    {
+        AppStart.Ensure();
+        string token = Guid.NewGuid().ToString("N");
+        Link link = AddLink(3, "Painted " + token, "/tmp/p" + token, "");
+        SearchForm form = OpenForm();
+        Tag tag = form.NewTag("painted " + token);
+        ManageLinks.AssignTagsToLinkzInDb(tag.TagId, [link.LinkId]);
+        int index = form.lstTags.Items.Cast<CheckedListBoxItem>().ToList().FindIndex(i => i.ItemId == tag.TagId);
+        form.lstTags.SetItemChecked(index, true);
+        Application.DoEvents();
+        int paintedChecks = -1, paintedRows = -1;
+        form.lstTags.Paint += (s, e) => paintedChecks = form.lstTags.CheckedIndices.Count;
+        form.dgvLinks.Paint += (s, e) => paintedRows = form.dgvLinks.Rows.Count;
+
+        form.RefreshLists();        // as a click on a column header does
+        Assert.Equal(1, paintedChecks);
+        Assert.Equal(1, paintedRows);
+        form.lstTags.SetItemChecked(index, false);
+        form.Close();
+    }
+
+    [Fact]
+    public void A_right_click_keeps_a_selection_it_falls_in_and_else_selects_the_clicked_link_alone()
+    {
+        AppStart.Ensure();
+        string token = Guid.NewGuid().ToString("N");
+        Link a = AddLink(3, "A " + token, "/tmp/a" + token, ""), b = AddLink(3, "B " + token, "/tmp/b" + token, "");
+        SearchForm form = OpenForm();
+        form.txbFilter.Text = token;
+        void RightClick(int p_row)
+        {
+            Rectangle cell = form.dgvLinks.GetCellDisplayRectangle(0, p_row, false);
+            var click = new MouseEventArgs(MouseButtons.Right, 1, cell.X + 5, cell.Y + 5, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(DataGridView).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form.dgvLinks, [click]);
+            Application.DoEvents();
+        }
+
+        form.dgvLinks.SelectAll();
+        RightClick(1);
+        Assert.Equal(new[] { a.Title, b.Title }, Titles(form.SelectedLinks(), token));
+        form.dgvLinks.ClearSelection();
+        form.dgvLinks.Rows[0].Selected = true;
+        RightClick(1);
+        Assert.Equal(new[] { b.Title }, Titles(form.SelectedLinks(), token));
+        form.Close();
+    }
 }

@@ -11,6 +11,7 @@ namespace EldaVia
             TitlebarText = p_title;
             StartPosition = FormStartPosition.CenterScreen;
             Size = new Size(360, 220);
+            Padding = new Padding(6, TitlebarHeight + 4, 6, 6);
 
             var btnOK = new RoButton { Text = "OK", Dock = DockStyle.Bottom, Height = 32, DialogResult = DialogResult.OK };
             var lblMessage = new Label

@@ -71,6 +71,12 @@ namespace EldaVia
                     dgvLinks.ClearSelection();
                     dgvLinks.Rows[e.RowIndex].Selected = true;
                 }
+                else if (e.Button == MouseButtons.Right && e.RowIndex >= 0)
+                {
+                    // the grid then selects the clicked row alone: keep the whole selection for the link menu
+                    DataGridViewRow[] selected = dgvLinks.SelectedRows.Cast<DataGridViewRow>().ToArray();
+                    BeginInvoke((Action)(() => Array.ForEach(selected, r => r.Selected = true)));
+                }
             };
             dgvLinks.ColumnHeaderMouseClick += (s, e) =>
             {
@@ -252,6 +258,8 @@ namespace EldaVia
                 dgvLinks.FirstDisplayedScrollingRowIndex = firstRow;
 
             TitlebarText = Text + "  (" + dgvLinks.Rows.Count + " of " + ManageLinks.LinkList.Count + ")";
+            lstTags.Refresh();      // painted now: Mono leaves the refilled tag list and grid drawn stale otherwise
+            dgvLinks.Refresh();
             Invalidate();
         }
 
