@@ -66,12 +66,14 @@ namespace EldaVia
             };
             dgvLinks.CellMouseDown += (s, e) =>
             {
-                if (e.Button == MouseButtons.Right && e.RowIndex >= 0 && !dgvLinks.Rows[e.RowIndex].Selected)
+                if (e.Button != MouseButtons.Right || e.RowIndex < 0)
+                    return;
+                if (!dgvLinks.Rows[e.RowIndex].Selected)
                 {
                     dgvLinks.ClearSelection();
                     dgvLinks.Rows[e.RowIndex].Selected = true;
                 }
-                else if (e.Button == MouseButtons.Right && e.RowIndex >= 0)
+                else
                 {
                     // the grid then selects the clicked row alone: keep the whole selection for the link menu
                     DataGridViewRow[] selected = dgvLinks.SelectedRows.Cast<DataGridViewRow>().ToArray();
