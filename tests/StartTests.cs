@@ -27,5 +27,41 @@ public class StartTests
         Assert.True(Settings.ReadSettingsFromDb());
         Assert.Equal(48, Settings.BasketSize);
         Assert.Equal(1, DbManage.GetRowCount("settings"));
+        // a name joined to the start folder names a file in it (datafolder.txt is looked for so)
+        Assert.True(File.Exists(Program.StartupFolder + Path.GetFileName(Application.ExecutablePath)));
+    }
+
+    [Fact]
+    public void An_upgrade_that_cannot_add_a_column_keeps_the_old_build_so_it_is_tried_again()
+    {
+        AppStart.Ensure();
+        Upgrade();      // a method of its own: DbManage's fields are made only after the start, not when this one is compiled
+    }
+
+    private static void Upgrade()
+    {
+        string oldDb = Path.Combine(Path.GetTempPath(), "old-" + Guid.NewGuid().ToString("N") + ".db");
+        SQLiteConnection main = DbManage.cnMainConnection;
+        DbManage.cnMainConnection = new SQLiteConnection("Data Source=" + oldDb + ";Version=3;");
+        using var closer = new System.Windows.Forms.Timer { Interval = 200 };      // the upgrade's error messages are modal
+        closer.Tick += (s, e) => { foreach (MessageForm m in Application.OpenForms.OfType<MessageForm>().ToList()) { m.KeepAlive = false; m.Close(); } };
+        try
+        {
+            // an older database whose browsers table has no filePath yet: SQLite cannot add that UNIQUE column
+            DbManage.OpenMainConnection("test");
+            new SQLiteCommand("CREATE TABLE settings (userId INTEGER NOT NULL UNIQUE DEFAULT 0, currentBuild VARCHAR NOT NULL DEFAULT '2000-01-01 00:00:00');" +
+                "INSERT INTO settings (userId) VALUES (0); CREATE TABLE browsers (browserId INTEGER PRIMARY KEY AUTOINCREMENT, browserName VARCHAR NOT NULL DEFAULT '');",
+                DbManage.cnMainConnection).ExecuteNonQuery();
+            DbManage.CloseMainConnection(true, "test");
+            closer.Start();
+
+            Assert.False(DbStructure.UpdateDbStructure("2099-01-01 00:00:00"));
+            Assert.Equal("2000-01-01 00:00:00", DbStructure.GetOldAppBuild());
+        }
+        finally
+        {
+            DbManage.CloseMainConnection(true, "test");
+            DbManage.cnMainConnection = main;
+        }
     }
 }

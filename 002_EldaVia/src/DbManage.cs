@@ -448,6 +448,7 @@ namespace EldaVia
                 command.CommandText = "INSERT OR IGNORE INTO settings (userId) VALUES (@userId);";
                 command.ExecuteNonQuery();
                 command.Dispose();
+                return true;
             }
             catch (ArgumentOutOfRangeException ex)
             {
@@ -473,7 +474,8 @@ namespace EldaVia
                 SQLiteCommand command = new SQLiteCommand(cnMainConnection);
 
                 command.Parameters.AddWithValue("@value", p_value == null ? "" : p_value.ToString());
-                command.CommandText = "UPDATE settings SET " + p_columnName + " = @value WHERE userId = 0;";
+                command.Parameters.AddWithValue("@userId", p_userId);
+                command.CommandText = "UPDATE settings SET " + p_columnName + " = @value WHERE userId = @userId;";
 
                 OpenMainConnection("dbm285");
                 command.ExecuteNonQuery();
@@ -519,8 +521,9 @@ namespace EldaVia
             try
             {
                 using (MemoryStream memoryStream = new MemoryStream(blob))
+                using (Bitmap streamBitmap = new Bitmap(memoryStream))
                 {
-                    return new Bitmap(memoryStream);
+                    return new Bitmap(streamBitmap);   // a copy that doesn't need the stream
                 }
             }
             catch
@@ -718,6 +721,7 @@ namespace EldaVia
                 catch (Exception ex)
                 {
                     InfoBox.Display(sql + "\n\n" + ex.ToString(), "dbm648");
+                    throw;
                 }
             }
 

@@ -13,18 +13,18 @@ namespace EldaVia
             try
             {
                 DbManage.OpenMainConnection("dbs28");
-                UpdateTableColumns("settings", GetRequiredSettingsColumnsDefinitions("settings"));
-                UpdateTableColumns("ribbonSettings", GetRequiredRibbonSettingsColumnsDefinitions("ribbonSettings"));
-                UpdateTableColumns("linkz", GetRequiredLinkzColumnsDefinitions("linkz"));
-                UpdateTableColumns("tags", GetRequiredTagsColumnsDefinitions("tags"));
-                UpdateTableColumns("browsers", GetRequiredBrowsersColumnsDefinitions("browsers"));
-                UpdateTableColumns("itemMetrics", GetRequiredItemMetricsColumnsDefinitions("itemMetrics"));
+                bool columnsAdded = UpdateTableColumns("settings", GetRequiredSettingsColumnsDefinitions("settings"));
+                columnsAdded &= UpdateTableColumns("ribbonSettings", GetRequiredRibbonSettingsColumnsDefinitions("ribbonSettings"));
+                columnsAdded &= UpdateTableColumns("linkz", GetRequiredLinkzColumnsDefinitions("linkz"));
+                columnsAdded &= UpdateTableColumns("tags", GetRequiredTagsColumnsDefinitions("tags"));
+                columnsAdded &= UpdateTableColumns("browsers", GetRequiredBrowsersColumnsDefinitions("browsers"));
+                columnsAdded &= UpdateTableColumns("itemMetrics", GetRequiredItemMetricsColumnsDefinitions("itemMetrics"));
                 DbManage.CloseMainConnection(true, "dbs29");
 
                 // Vacuum database
                 DbManage.VacuumDb(false);
 
-                success = DbManage.UpdateSettingValue("currentBuild", p_newApBuild, 0);
+                success = columnsAdded && DbManage.UpdateSettingValue("currentBuild", p_newApBuild, 0);
 
             }
             catch (Exception ex)
@@ -46,7 +46,7 @@ namespace EldaVia
         public static bool UpdateTableColumns(string p_table, List<DbColumn> p_columnList)
         {
 
-            bool success = false;
+            bool success = true;
             SQLiteCommand command = new(DbManage.cnMainConnection);
 
             try

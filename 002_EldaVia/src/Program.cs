@@ -33,7 +33,7 @@ namespace EldaVia
     {
       ProductVersion = "2.3.5";
 
-      StartupFolder = System.Windows.Forms.Application.StartupPath;
+      StartupFolder = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar;
       if (File.Exists(StartupFolder + "datafolder.txt"))
       {
         IsDevSystem = true;
