@@ -121,4 +121,28 @@ public class RibbonTests
         bar.SetSortBy(oldSort);
         bar.Close();
     }
+
+    [Fact]
+    public void A_bar_whose_settings_cannot_be_read_keeps_its_own()
+    {
+        AppStart.Ensure();
+        RibbonSettings.ReadRibbonSettingsFromDb(3);
+        int oldMax = RibbonSettings.MaxLinksInRibbon, oldSort = RibbonSettings.SortBy;
+        RibbonSettings.ReadRibbonSettingsFromDb(2);
+        int webMax = RibbonSettings.RibbonSettingsWebPages.MaxLinksInRibbon;
+        SaveDocumentsBar(webMax + 9, oldSort);          // the shared fields hold another bar's settings
+        using (var cn = new System.Data.SQLite.SQLiteConnection("Data Source=" + Program.DatabaseFile))
+        {
+            cn.Open();
+            new System.Data.SQLite.SQLiteCommand("UPDATE ribbonSettings SET maxLinks = NULL WHERE ribbonLinkStyle = 2;", cn).ExecuteNonQuery();
+        }
+        using var closer = new System.Windows.Forms.Timer { Interval = 200 };      // the read's error message is modal
+        closer.Tick += (s, e) => { foreach (MessageForm m in Application.OpenForms.OfType<MessageForm>().ToList()) { m.KeepAlive = false; m.Close(); } };
+        closer.Start();
+
+        Assert.False(RibbonSettings.ReadRibbonSettingsFromDb(2));
+        Assert.Equal(webMax, RibbonSettings.RibbonSettingsWebPages.MaxLinksInRibbon);
+        RibbonSettings.UpdateRibbonSettingsInDb(2);
+        SaveDocumentsBar(oldMax, oldSort);
+    }
 }

@@ -194,12 +194,15 @@ internal static class ManageWebBrowsers
         try
         {
             if (DbManage.cnMainConnection.State != ConnectionState.Open) { DbManage.cnMainConnection.Open(); }
-            exePath = (string)cmd.ExecuteScalar();
+            exePath = (string)cmd.ExecuteScalar() ?? "";
         }
         catch
         {
-            if (DbManage.cnMainConnection.State != ConnectionState.Closed) { DbManage.cnMainConnection.Close(); }
             exePath = "";
+        }
+        finally
+        {
+            if (DbManage.cnMainConnection.State != ConnectionState.Closed) { DbManage.cnMainConnection.Close(); }
         }
         return exePath;
     }

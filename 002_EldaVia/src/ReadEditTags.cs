@@ -29,7 +29,7 @@ class ManageTags
 
         SQLiteCommand cmdTags = new(DbManage.cnMainConnection)
         {
-            CommandText = p_onlyUnused ? "SELECT * FROM tags t WHERE t.tagId NOT IN (SELECT tagId FROM linkzXtags WHERE tagId = t.tagId) COLLATE NOCASE" : "SELECT * FROM tags ORDER BY tagName COLLATE NOCASE",
+            CommandText = p_onlyUnused ? "SELECT * FROM tags t WHERE t.tagId NOT IN (SELECT tagId FROM linkzXtags WHERE tagId = t.tagId) ORDER BY tagName COLLATE NOCASE" : "SELECT * FROM tags ORDER BY tagName COLLATE NOCASE",
         };
 
         SQLiteDataAdapter adTags = new(cmdTags);
@@ -103,8 +103,8 @@ class ManageTags
     #region Write methods
     public static void UpdateTagSelectedState(int p_tagId, bool p_select)
     {
-        SQLiteConnection cn = new(DbManage.dbConnString);
-        SQLiteCommand cmdUpdateTag = new("UPDATE tags SET selected = " + General.BoolToSqliteBoolean(p_select).ToString() + " WHERE tagId =" + p_tagId.ToString(), cn);
+        using SQLiteConnection cn = new(DbManage.dbConnString);
+        using SQLiteCommand cmdUpdateTag = new("UPDATE tags SET selected = " + General.BoolToSqliteBoolean(p_select).ToString() + " WHERE tagId =" + p_tagId.ToString(), cn);
 
         try
         {

@@ -28,10 +28,10 @@ namespace EldaVia
 
             try
             {
-                var cmd = new System.Data.SQLite.SQLiteCommand(DbManage.cnMainConnection);
+                using var cmd = new System.Data.SQLite.SQLiteCommand(DbManage.cnMainConnection);
                 DbManage.OpenMainConnection("rib32");
                 cmd.CommandText = "SELECT * FROM ribbonSettings WHERE ribbonLinkStyle = " + p_style.ToString() + ";";
-                var dr = cmd.ExecuteReader();
+                using var dr = cmd.ExecuteReader();
 
                 if (dr.HasRows)
                 {
@@ -52,6 +52,7 @@ namespace EldaVia
                 }
                 else
                 {
+                    dr.Close();
                     if (MakeRibbonSettingsRecordIfNotExists(p_style))
                     {
                         retVal = ReadRibbonSettingsFromDb(p_style);
@@ -70,7 +71,7 @@ namespace EldaVia
                 DbManage.CloseMainConnection(p_cleanup: true, "ris59");
             }
 
-            FillRibbonSettings(p_style);
+            if (retVal) FillRibbonSettings(p_style);
 
             return retVal;
         }
@@ -142,7 +143,7 @@ namespace EldaVia
 
             try
             {
-                System.Data.SQLite.SQLiteCommand cmd = new(DbManage.cnMainConnection);
+                using System.Data.SQLite.SQLiteCommand cmd = new(DbManage.cnMainConnection);
                 DbManage.OpenMainConnection("rib80");
                 cmd.CommandText = "INSERT INTO ribbonSettings (ribbonLinkStyle) VALUES (" + p_style.ToString() + ");";
                 cmd.ExecuteNonQuery();

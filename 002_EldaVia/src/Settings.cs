@@ -24,11 +24,11 @@ internal class Settings
 
         try
         {
-            var cmd = new SQLiteCommand(DbManage.cnMainConnection);
+            using var cmd = new SQLiteCommand(DbManage.cnMainConnection);
             DbManage.OpenMainConnection("set89");
             cmd.CommandText =
                 "SELECT * FROM settings WHERE userId = 0;";
-            var rdConfig = cmd.ExecuteReader();
+            using var rdConfig = cmd.ExecuteReader();
             if (rdConfig.HasRows)
             {
                 while (rdConfig.Read())
@@ -76,6 +76,7 @@ internal class Settings
             }
             else
             {
+                rdConfig.Close();
                 if (MakeSettingsRecordIfNotExists())
                 {
                     read = ReadSettingsFromDb();
@@ -195,7 +196,7 @@ internal class Settings
 
         try
         {
-            var cmd = (System.Data.Common.DbCommand)
+            using var cmd = (System.Data.Common.DbCommand)
                 new System.Data.SQLite.SQLiteCommand(DbManage.cnMainConnection);
 
             DbManage.OpenMainConnection("set246");

@@ -245,7 +245,7 @@ namespace EldaVia
                 return;
             }
 
-            System.Data.SQLite.SQLiteCommand cmdSqliteInsert = new(DbManage.cnMainConnection);
+            using System.Data.SQLite.SQLiteCommand cmdSqliteInsert = new(DbManage.cnMainConnection);
 
             cmdSqliteInsert.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@name"));
             cmdSqliteInsert.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@left"));
@@ -257,7 +257,7 @@ namespace EldaVia
             cmdSqliteInsert.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@gridProps"));
             cmdSqliteInsert.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@columnOrder"));
 
-            System.Data.SQLite.SQLiteCommand cmdSqliteUpdate = new(DbManage.cnMainConnection);
+            using System.Data.SQLite.SQLiteCommand cmdSqliteUpdate = new(DbManage.cnMainConnection);
 
             cmdSqliteUpdate.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@name"));
             cmdSqliteUpdate.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@left"));
@@ -307,14 +307,17 @@ namespace EldaVia
                         cmdSqliteUpdate.ExecuteNonQuery();
                     }
                 }
-                if (DbManage.cnMainConnection.State != System.Data.ConnectionState.Closed)
-                {
-                    DbManage.cnMainConnection.Close();
-                }
             }
             catch (System.Data.SQLite.SQLiteException ex)
             {
                 QuaneLio.InfoBox.Display(ex.ToString(), "Error uim116");
+            }
+            finally
+            {
+                if (DbManage.cnMainConnection.State != System.Data.ConnectionState.Closed)
+                {
+                    DbManage.cnMainConnection.Close();
+                }
             }
         }
         public static UiMetric GetMetric(MetricsDict p_metricsCollection, string p_key, UiMetric p_defaultMetric)
