@@ -198,6 +198,7 @@ public class SearchTests
             while (server.IsListening)
             {
                 HttpListenerContext context = server.GetContext();
+                if (context.Request.Url.AbsolutePath == "/slow") continue;     // answers later than the check waits
                 context.Response.StatusCode = context.Request.Url.AbsolutePath == "/ok" ? 200 : 404;
                 context.Response.Close();
             }
@@ -207,7 +208,7 @@ public class SearchTests
         SearchForm form = OpenForm();
         try
         {
-            foreach ((string page, string said) in new[] { ("missing", "Page is not accessible  (Url_not_accessible)"), ("ok", "Page is accessible") })
+            foreach ((string page, string said) in new[] { ("missing", "Page is not accessible  (Url_not_accessible)"), ("ok", "Page is accessible"), ("slow", "Request for page timed out ") })
             {
                 Task check = form.CheckPage(AddLink(2, "Check " + Guid.NewGuid().ToString("N"), "", site + page));
                 while (!check.IsCompleted)

@@ -92,7 +92,7 @@ namespace EldaVia
             try
             {
                 Task<HttpResponseMessage> response = Program.NetClient.GetAsync(p_url);
-                statusCode = response.Result.StatusCode;
+                statusCode = response.GetAwaiter().GetResult().StatusCode;
                 responseUrl = response.Result.RequestMessage!.RequestUri!.ToString();
                 switch (statusCode)
                 {
@@ -123,13 +123,14 @@ namespace EldaVia
             string requestUrl = p_url, responseUrl = p_url;
             CheckResult result = CheckResult.OK;
             HttpStatusCode statusCode = HttpStatusCode.OK;
-            await Task.Run(() =>
+            try { await Task.Run(() =>
             {
                 var checkResult = IsUrlAccessible(ref requestUrl, p_checkConnection);
                 result = checkResult.Item1;
                 statusCode = checkResult.Item2;
                 responseUrl = checkResult.Item3;
-            }).WaitAsync(TimeSpan.FromSeconds(8));
+            }).WaitAsync(TimeSpan.FromSeconds(8)); }
+            catch (TimeoutException) { result = CheckResult.Timeout; }
             switch (result)
             {
                 case CheckResult.OK: QuaneLio.Note.Display("Page is accessible", 2000, Cursor.Position, Color.PaleGreen); break;

@@ -489,7 +489,7 @@ internal static class WebTools
       var webAddress = new Uri(p_url).AbsoluteUri;
       var newStart = webAddress.IndexOf('/') + 1;
       var newEnd = webAddress.LastIndexOf('/');
-      return webAddress.Substring(newStart, p_url.Length - newEnd);
+      return webAddress.Substring(newStart, newEnd - newStart);
    }
 
    //-------------------------------------
@@ -529,7 +529,7 @@ internal static class WebTools
             }
             else
             {
-               return "(No title found)";
+               titleText = "";   // no title element: the headings and meta titles below are tried
             }
          }
          catch (Exception ex)
@@ -577,13 +577,13 @@ internal static class WebTools
 
             if (node != null)
             {
-               titleText = node.InnerText.Trim();
+               titleText = node.GetAttributeValue("content", node.InnerText).Trim();   // a meta title is in its content
 
                return titleText;
             }
          }
 
-         return titleText;
+         return "(No title found)";
 
       }).WaitAsync(TimeSpan.FromSeconds(12));
    }
