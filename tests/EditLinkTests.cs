@@ -161,4 +161,13 @@ public class EditLinkTests
         picker.PickColorAt(new Point(150, 55));   // the grey strip
         Assert.Equal((bar.GetPixel(150, 55), DialogResult.OK), (picker.NewFinalColor, picker.DialogResult));
     }
+
+    [Fact]
+    public void The_text_icon_form_gets_the_links_type_with_the_copy_EditLink_gives_it()
+    {
+        AppStart.Ensure();
+        Link folder = AddOwnLink(Guid.NewGuid().ToString("N"));
+        using var form = new MakeTextIconForm(new Link(folder), Settings.LinkIconSize, "F");
+        Assert.Equal(Color.Black, form.MakeDefaultTextIconProps("F").BackgroundColor);    // a folder's default
+    }
 }

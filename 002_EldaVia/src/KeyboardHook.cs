@@ -24,14 +24,19 @@ namespace EldaVia
         /// <summary>
         /// Registers a hot key in the system.
         /// </summary>
-        public void RegisterHotKeys(IntPtr p_windowHandle, HotkeyModifierKeys p_modifier, char p_key, int p_id, bool p_onOff)
+        public bool RegisterHotKeys(IntPtr p_windowHandle, HotkeyModifierKeys p_modifier, char p_key, int p_id, bool p_onOff)
         {
             KeyboardPointer poiner = new KeyboardPointer(System.Globalization.CultureInfo.CurrentCulture);
             Keys key = poiner.GetKey(p_key, out Keys modifier);
             UnregisterHotKey(_window.Handle, p_id); // deregister hotkey, if it is set
+            if ((modifier & Keys.Shift) != 0) p_modifier |= HotkeyModifierKeys.Shift;   // the layout needs it for the character
+            if ((modifier & Keys.Control) != 0) p_modifier |= HotkeyModifierKeys.Control;
+            if ((modifier & Keys.Alt) != 0) p_modifier |= HotkeyModifierKeys.Alt;
+            _currentId = Math.Max(_currentId, p_id);
 
-            if (p_onOff) RegisterHotKey(_window.Handle, p_id, (uint)p_modifier, (uint)key);
+            if (p_onOff) return RegisterHotKey(_window.Handle, p_id, (uint)p_modifier, (uint)(key & Keys.KeyCode));
             else _ = UnregisterHotKey(_window.Handle, 0);
+            return true;
         }
 
         /// <summary>

@@ -56,6 +56,7 @@ namespace EldaVia
             RunAsAdmin = p_link.RunAsAdmin;
             NeedsInternet = p_link.NeedsInternet;
             AddToToolbar = p_link.AddToToolbar;
+            LinkType = p_link.LinkType;
         }
 
         public Link(int p_linkId, string p_title, string p_description, string p_targetPath, string p_arguments, Bitmap? p_icon,
