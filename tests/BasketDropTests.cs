@@ -45,6 +45,8 @@ public class BasketDropTests
         BasketForm basket = NewBasket();
         string folder = Path.Combine(DropFolder, "projects");
         Directory.CreateDirectory(folder);
+        string sale = Path.Combine(DropFolder, "50% off");   // '%' separates the text icon's fields
+        Directory.CreateDirectory(sale);
         string exe = NewFile("hbtool.exe");
         string document = NewFile("notes.txt");
         string lnkTarget = NewFile("report.txt");
@@ -53,10 +55,11 @@ public class BasketDropTests
         shortcut.TargetPath = lnkTarget;
         shortcut.Save();
 
-        basket.DropPaths(new[] { folder, exe, document, lnk });
+        basket.DropPaths(new[] { folder, sale, exe, document, lnk });
 
         Assert.Equal((4L, "Projects"), (ReadLink(folder).Value.type, ReadLink(folder).Value.title));
         Assert.NotNull(ReadLink(folder).Value.icon);     // the text icon drawn from the folder's name
+        Assert.Equal((4L, "50% off"), (ReadLink(sale).Value.type, ReadLink(sale).Value.title));
         Assert.Equal((1L, "Hbtool"), (ReadLink(exe).Value.type, ReadLink(exe).Value.title));
         Assert.Equal((3L, "Notes"), (ReadLink(document).Value.type, ReadLink(document).Value.title));
         Assert.NotNull(ReadLink(document).Value.icon);

@@ -120,9 +120,10 @@ public class EditLinkTests
         {
             Style = IconStyles.RoundedCorners, CornerRadius = 9, BackgroundColor = Color.FromArgb(18, 52, 86),
             TextColor = Color.FromArgb(250, 240, 10), TextFont = new Font("DejaVu Serif", 15.5f, FontStyle.Bold | FontStyle.Italic),
-            IconText = "Ab\r\nCd", TextOffsetX = -3, TextOffsetY = 7, BorderColor = Color.FromArgb(1, 2, 3), BorderWidth = 4,
+            IconText = "Ab\r\nC%d", TextOffsetX = -3, TextOffsetY = 7, BorderColor = Color.FromArgb(1, 2, 3), BorderWidth = 4,
         };
         var back = TextIconProps.DeserializeTextIconProps(TextIconProps.SerializeTextIconProps(props));
+        // '%' separates the fields, so the icon text is stored without it
         Assert.Equal((IconStyles.RoundedCorners, 9, "Ab\r\nCd", -3, 7, 4), (back.Style, back.CornerRadius, back.IconText, back.TextOffsetX, back.TextOffsetY, back.BorderWidth));
         Assert.Equal((props.BackgroundColor.ToArgb(), props.TextColor.ToArgb(), props.BorderColor.ToArgb()),
             (back.BackgroundColor.ToArgb(), back.TextColor.ToArgb(), back.BorderColor.ToArgb()));
@@ -132,6 +133,16 @@ public class EditLinkTests
         Assert.Equal(0, TextIconProps.DeserializeTextIconProps("0%5%#0000FF%#FFFFFF%DejaVu Sans:18.00:0%AB%0%0").BorderWidth);
         new EditLink(new Link { Title = "Edited title" }, false).Dispose();
         Assert.Equal("Edited title", TextIconProps.DeserializeTextIconProps("").IconText);
+
+        // on a system whose decimal mark is a comma, the default string and a saved one read their font size
+        var culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(18f, TextIconProps.DeserializeTextIconProps(TextIconProps.DefaultTextIconProperties("AB")).TextFont.Size);
+            Assert.Equal(15.5f, TextIconProps.DeserializeTextIconProps(TextIconProps.SerializeTextIconProps(props)).TextFont.Size);
+        }
+        finally { Thread.CurrentThread.CurrentCulture = culture; }
     }
 
     [Fact]
@@ -148,6 +159,28 @@ public class EditLinkTests
         props.Style = IconStyles.RoundedCorners;
         var rounded = MakeTextIconForm.MakeIconBitmap(props);
         Assert.Equal((0, green), (rounded.GetPixel(1, 1).A, rounded.GetPixel(12, 2).ToArgb()));
+    }
+
+    [Fact]
+    public void A_font_picked_larger_than_the_icon_allows_takes_the_largest_size()
+    {
+        AppStart.Ensure();
+        using var form = new MakeTextIconForm(new Link { LinkType = 2, Title = "AB", TextIconProps = "" }, Settings.LinkIconSize, "AB");
+        form.Show();
+        using var timer = new System.Windows.Forms.Timer { Interval = 200, Enabled = true };
+        timer.Tick += (s, e) =>
+        {
+            var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Font" && f.Visible);
+            if (dialog == null) return;
+            timer.Stop();
+            var sizes = dialog.Controls.OfType<ListBox>().First(l => l.Items.Cast<object>().Any(i => i.ToString() == "72"));
+            sizes.SelectedIndex = sizes.Items.Count - 1;
+            dialog.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+        };
+        ((Button)form.Controls["btnFont"]).PerformClick();
+
+        var size = (NumericUpDown)form.Controls["numFontSize"];
+        Assert.Equal((size.Maximum, (float)size.Maximum), (size.Value, form.CurrentIconProps.TextFont.Size));   // 72 picked, 60 allowed
     }
 
     [Fact]

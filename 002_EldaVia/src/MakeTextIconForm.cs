@@ -377,10 +377,10 @@ namespace EldaVia
             // Ask the user to choose a font.
             fontDialog.ShowEffects = false;
             fontDialog.ShowDialog();
-            textFont = fontDialog.Font;
+            textFont = new Font(fontDialog.Font.FontFamily, (float)Math.Max(numFontSize.Minimum, Math.Min((decimal)fontDialog.Font.Size, numFontSize.Maximum)), fontDialog.Font.Style);
             numFontSize.Value = (decimal)textFont.Size;
             btnFont.Text = "Font: " + textFont.Name;
-            this.CurrentIconProps.TextFont = fontDialog.Font;
+            this.CurrentIconProps.TextFont = textFont;
             PaintIcon();
         }
 

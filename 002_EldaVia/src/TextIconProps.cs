@@ -73,7 +73,7 @@ public class TextIconProps
             General.makeHtmlFromColor(p_props.BackgroundColor, false) + "%" +
             General.makeHtmlFromColor(p_props.TextColor, false) + "%" +
             General.FontToString(p_props.TextFont) + "%" +
-            p_props.IconText + "%" +
+            p_props.IconText.Replace("%", "") + "%" +
             p_props.TextOffsetX.ToString() + "%" +
             p_props.TextOffsetY.ToString() + "%" +
             General.makeHtmlFromColor(p_props.BorderColor, false) + "%" +
@@ -84,10 +84,10 @@ public class TextIconProps
     public static Font MakeFontFromString(string p_string)
     {
         var parts = p_string.Split(':');
-        return new Font(parts[0], float.Parse(parts[1]), (FontStyle)int.Parse(parts[2]));
+        return new Font(parts[0], float.Parse(parts[1].Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture), (FontStyle)int.Parse(parts[2]));
     }
     public static string DefaultTextIconProperties(string p_iconProps)
     {
-        return "0%5%#0000FF%#FFFFFF%Microsoft Sans Serif:18.00:0%" + p_iconProps + "%0%0%#FFFF00%0";
+        return "0%5%#0000FF%#FFFFFF%Microsoft Sans Serif:18.00:0%" + p_iconProps.Replace("%", "") + "%0%0%#FFFF00%0";
     }
 }
