@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Xml;
 
 namespace EldaVia.Tests;
 
@@ -115,7 +116,7 @@ public class BasketMenuTests
         var tree = new TreeView();
         tree.Nodes.Add("Links").Nodes.Add("Web");
         tree.Nodes[0].Nodes.Add("Programs").Nodes.Add("Tools");
-        tree.Nodes.Add("Tags");
+        tree.Nodes.Add("Tags").Nodes.Add("Café");
         string file = Path.Combine(Path.GetTempPath(), "hbtree" + Guid.NewGuid().ToString("N") + ".xml");
 
         TreeViewXmlTools.SerializeTreeView(tree, file);
@@ -123,7 +124,32 @@ public class BasketMenuTests
 
         static string Texts(TreeNodeCollection p_nodes) =>
             string.Join(",", p_nodes.Cast<TreeNode>().Select(n => n.Text + (n.Nodes.Count > 0 ? "(" + Texts(n.Nodes) + ")" : "")));
-        Assert.Equal("Links(Web,Programs(Tools)),Tags", Texts(read.Nodes));
+        Assert.Equal("Links(Web,Programs(Tools)),Tags(Café)", Texts(read.Nodes));
         File.Delete(file);
+    }
+
+    [Fact]
+    public void An_exported_tree_populates_back_and_a_second_file_replaces_the_first()
+    {
+        AppStart.Ensure();
+        var tree = new TreeView();
+        TreeNode root = tree.Nodes.Add("My links");
+        root.Nodes.Add("Web & co").Nodes.Add("<b>");
+        root.Nodes.Add("Tools").Nodes.Add("Sub").Nodes.Add("x");
+        string file = Path.Combine(Path.GetTempPath(), "hbtree" + Guid.NewGuid().ToString("N") + ".xml"), other = file + "2.xml";
+        File.WriteAllText(other, "<r><b x=\"1\"><c>v</c></b><a y=\"2\">w</a></r>");
+
+        TreeViewXmlTools.exportToXml(tree, file);
+        using var closer = new System.Windows.Forms.Timer { Interval = 3000, Enabled = true };   // a fault's message box
+        closer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
+        static string Texts(TreeNodeCollection p_nodes) =>
+            string.Join(",", p_nodes.Cast<TreeNode>().Select(n => n.Text + (n.Nodes.Count > 0 ? "(" + Texts(n.Nodes) + ")" : "")));
+        Assert.Equal("My links(Web & co(<b>),Tools(Sub(x)))", Texts(TreeViewXmlTools.populateTreeview(file).Nodes));
+
+        TreeView read = TreeViewXmlTools.populateTreeview(other);
+        Assert.Equal("r(b(c(v)),a(w))", Texts(read.Nodes));
+        Assert.Equal(("1", "2"), (((XmlAttributeCollection)read.Nodes[0].Nodes[0].Tag)["x"]?.Value, ((XmlAttributeCollection)read.Nodes[0].Nodes[1].Tag)["y"]?.Value));
+        File.Delete(file);
+        File.Delete(other);
     }
 }

@@ -31,12 +31,12 @@ namespace EldaVia
     {
       sr = new StreamWriter(filename, false, Encoding.UTF8);
       sr.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
-      sr.WriteLine("<" + tv.Nodes[0].Text + ">");
+      sr.WriteLine("<" + XmlConvert.EncodeName(tv.Nodes[0].Text) + ">");
       foreach(TreeNode node in tv.Nodes)
       {
         saveNode(node.Nodes);
       }
-      sr.WriteLine("</" + tv.Nodes[0].Text + ">");
+      sr.WriteLine("</" + XmlConvert.EncodeName(tv.Nodes[0].Text) + ">");
       sr.Close();
     }
 
@@ -46,13 +46,13 @@ namespace EldaVia
       {
         if(node.Nodes.Count > 0)
         {
-          sr.WriteLine("<" + node.Text + ">");
+          sr.WriteLine("<" + XmlConvert.EncodeName(node.Text) + ">");
           saveNode(node.Nodes);
-          sr.WriteLine("</" + node.Text + ">");
+          sr.WriteLine("</" + XmlConvert.EncodeName(node.Text) + ">");
         }
         else
         {
-          sr.WriteLine(node.Text);
+          sr.WriteLine(System.Security.SecurityElement.Escape(node.Text));
         }
       }
     }
@@ -71,7 +71,8 @@ namespace EldaVia
         document.Load(p_xmlPath);
 
         // Otherwise we'll just add multiple root nodes
-        Result.Nodes.Add(new TreeNode(document.DocumentElement.Name));
+        Result.Nodes.Clear();
+        Result.Nodes.Add(new TreeNode(XmlConvert.DecodeName(document.DocumentElement.Name)));
         TreeNode tNode = new TreeNode();
         tNode = Result.Nodes[0];
 
@@ -163,20 +164,20 @@ namespace EldaVia
 
         foreach(XmlNode var in xNode.ChildNodes)
         {
-          if(var.Value != null)
+          if(var.NodeType == XmlNodeType.Element)
           {
-            if(var.ChildNodes.Count > 0)
+            if(var.SelectNodes("*").Count > 0)
             {
-              TreeNode newNode = treeNode.Nodes.Add(var.Name.ToString().Trim());
+              TreeNode newNode = treeNode.Nodes.Add(XmlConvert.DecodeName(var.Name).Trim());
 
               TreeNode tn = newNode;
-              treeNode.Nodes[k].Tag = tn.Tag = var.Attributes;  // add optional properties to node.Tag if exists
+              treeNode.Nodes[k++].Tag = tn.Tag = var.Attributes;  // add optional properties to node.Tag if exists
               newlyCreatedTreeNode = newNode;
             }
             else
             {
-              TreeNode newNode = treeNode.Nodes.Add(var.Name.ToString().Trim());
-              newNode.Nodes.Add(new TreeNode(var.Value.ToString().Trim()));
+              TreeNode newNode = treeNode.Nodes.Add(XmlConvert.DecodeName(var.Name).Trim());
+              newNode.Nodes.Add(new TreeNode(var.InnerText.Trim()));
 
               TreeNode tn = newNode;
               treeNode.Nodes[k].Tag = tn.Tag = var.Attributes;  // add optional properties to node.Tag if exists
@@ -288,7 +289,7 @@ namespace EldaVia
     /// <param name="fileName">Filename</param>
     public static void SerializeTreeView(TreeView treeView, string fileName)
     {
-      XmlTextWriter textWriter = new XmlTextWriter(fileName, Encoding.ASCII);
+      XmlTextWriter textWriter = new XmlTextWriter(fileName, Encoding.UTF8);
 
       // writing the xml declaration tag
       textWriter.WriteStartDocument();
