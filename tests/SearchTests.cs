@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace EldaVia.Tests;
 
@@ -135,9 +136,9 @@ public class SearchTests
     {
         AppStart.Ensure();
         string token = Guid.NewGuid().ToString("N"), folder = NewFolder();
-        Link web = AddLink(2, "Page " + token, "", "http://127.0.0.1/" + token);
+        Link web = AddLink(2, "Page " + token, "", "http://127.0.0.1/" + token), second = AddLink(2, "Second " + token, "", "http://127.0.0.1/2" + token);
         int tagId = ManageLinks.AddTagToDb("folder " + token);
-        ManageLinks.AssignTagsToLinkzInDb(tagId, [web.LinkId]);
+        ManageLinks.AssignTagsToLinkzInDb(tagId, [web.LinkId, second.LinkId]);
         SearchForm form = OpenForm();
         form.txbFilter.Text = token;
 
@@ -151,6 +152,9 @@ public class SearchTests
         Assert.Contains("folder " + token + " </H3>", folders);
         Assert.Contains("HREF=\"http://127.0.0.1/" + token + "\"", folders);
         Assert.Contains(">Page " + token + "</A>", folders);
+        // the tag folder's list follows its heading, holds both links and is closed as every list is
+        Assert.Matches("folder " + token + @" </H3>\s*<DL><p>\s*<DT><A [^\n]*</A>\s*<DT><A [^\n]*</A>\s*</DL><p>", folders);
+        Assert.Equal(Regex.Matches(folders, "<DL>").Count, Regex.Matches(folders, "</DL>").Count);
         form.Close();
     }
 

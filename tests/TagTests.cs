@@ -23,6 +23,7 @@ public class TagTests
     {
         AppStart.Ensure();
         string token = Guid.NewGuid().ToString("N");
+        Link namesake = AddLink(3, "A " + token, "/tmp/a2" + token, "");   // shares a's title, stays untagged
         (SearchForm form, Link a, Link b, Link c) = FormWithThreeLinks(token);
 
         Tag tag = form.NewTag("tag " + token);
@@ -33,7 +34,7 @@ public class TagTests
 
         Check(form, tag, false);
         form.chkWithoutTags.Checked = true;
-        Assert.Equal(new[] { c.Title }, Titles(form.ShownLinks(), token));
+        Assert.Equal(new[] { namesake.Title, c.Title }, Titles(form.ShownLinks(), token));
         form.Close();
     }
 

@@ -800,7 +800,7 @@ namespace EldaVia
 			string _selectString =
 				"SELECT COUNT(t.linkId) as tagCount, l.* FROM linkz l " +
 				"LEFT JOIN linkzXtags t ON t.linkId = l.linkId " +
-				"GROUP BY l.title HAVING tagCount = 0 " + p_textFilterString + p_sortString + ";";
+				"GROUP BY l.linkId HAVING tagCount = 0 " + p_textFilterString + p_sortString + ";";
 
 			var _link = new Link();
 			Bitmap? linkIcon = null;
@@ -1031,7 +1031,7 @@ namespace EldaVia
 						}
 
 						// it's an mmc program and we have arguments
-						if (progPath.Contains("mmc.exe") && progArgs != string.Empty)
+						if (progPath.Contains("mmc.exe") && _link.Arguments != string.Empty)
 						{
 							processStartInfoProgram.FileName = progPath;
 							processStartInfoProgram.UseShellExecute = false;
@@ -1611,6 +1611,7 @@ namespace EldaVia
 				tw.WriteLine("<H1>Bookmarks</H1>");
 				tw.WriteLine("<DL><p>");
 				tw.WriteLine("<DT><H3 ADD_DATE=\"0\" LAST_MODIFIED=\"0\" PERSONAL_TOOLBAR_FOLDER=\"true\">Bookmarks</H3>");
+				tw.WriteLine("<DL><p>");
 				foreach (var _var in _tagLinkzList)
 				{
 					if (_var.tag != _oldTag)
@@ -1620,12 +1621,12 @@ namespace EldaVia
 						{
 							tw.WriteLine("</DL><p>");
 						}
-						tw.WriteLine("<DL><p>");
 						tw.WriteLine("<DT><H3 ADD_DATE = \"0\" LAST_MODIFIED = \"0\" > " + _var.tag + " </H3>\n");
+						tw.WriteLine("<DL><p>");
 						_dl = true;
 					}
 
-					tw.Write("<DL><p>\n<DT><A HREF=\"");
+					tw.Write("<DT><A HREF=\"");
 					tw.Write(_var.targetPath + "\"");
 					if (!String.IsNullOrEmpty(_var.desc))
 					{
