@@ -233,11 +233,11 @@ namespace EldaVia
             Color vTextColour = btnTextColor.BackColor;
 
             Bitmap vResultBitmap = new Bitmap(IconSize, IconSize);
-            Graphics graph = Graphics.FromImage(vResultBitmap);
+            using Graphics graph = Graphics.FromImage(vResultBitmap);
 
-            Brush BackBrush = new SolidBrush(vBackColour);
-            Brush TextBrush = new SolidBrush(vTextColour);
-            Pen BorderPen = new Pen(new SolidBrush(btnBorderColor.BackColor), CurrentIconProps.BorderWidth);
+            using Brush BackBrush = new SolidBrush(vBackColour);
+            using Brush TextBrush = new SolidBrush(vTextColour);
+            using Pen BorderPen = new Pen(btnBorderColor.BackColor, CurrentIconProps.BorderWidth);
             BorderPen.Alignment = PenAlignment.Inset;
 
             Rectangle Rect = new Rectangle(0, 0, IconSize, IconSize);
@@ -272,12 +272,14 @@ namespace EldaVia
                     }
                     break;
             }
-            StringFormat DrawFormat = new StringFormat();
+            using StringFormat DrawFormat = new StringFormat();
             DrawFormat.Alignment = StringAlignment.Center;
             DrawFormat.LineAlignment = StringAlignment.Center;
             graph.DrawString(txbText.Text, textFont, TextBrush, (RectangleF)TextRect, DrawFormat);
 
+            pxbPreview.BackgroundImage?.Dispose();
             pxbPreview.BackgroundImage = vResultBitmap;
+            this.ResultBitmap?.Dispose();
             this.ResultBitmap = new Bitmap(vResultBitmap, new Size(IconSize, IconSize));
         }
 
