@@ -193,6 +193,100 @@ public class QuaneLioTests
         Assert.False(File.Exists(Path.Combine(folder, "pic$.jpg")));
     }
 
+    /// <summary>Paints p_control as it is into a bitmap of its size.</summary>
+    private static Bitmap Shot(Control p_control)
+    {
+        var shot = new Bitmap(p_control.Width, p_control.Height);
+        p_control.DrawToBitmap(shot, new Rectangle(Point.Empty, p_control.Size));
+        return shot;
+    }
+
+    /// <summary>The smallest rectangle holding the dark (text) pixels of p_shot inside p_area.</summary>
+    private static Rectangle Ink(Bitmap p_shot, Rectangle p_area)
+    {
+        var dark = Enumerable.Range(p_area.Left, p_area.Width).SelectMany(x => Enumerable.Range(p_area.Top, p_area.Height).Select(y => new Point(x, y)))
+            .Where(p => p_shot.GetPixel(p.X, p.Y) is var c && Math.Max(c.R, Math.Max(c.G, c.B)) < 110).ToList();
+        if (dark.Count == 0) return Rectangle.Empty;
+        return Rectangle.FromLTRB(dark.Min(p => p.X), dark.Min(p => p.Y), dark.Max(p => p.X) + 1, dark.Max(p => p.Y) + 1);
+    }
+
+    [Fact]
+    public void RoIconToggle_keeps_its_hover_look_shows_Active_when_focused_and_stays_whole_in_System_style()
+    {
+        AppStart.Ensure();
+        using var form = new Form { Size = new Size(300, 200) };
+        var toggle = new RoIconToggle { BackColor = Color.Blue, Bounds = new Rectangle(0, 0, 40, 40) };
+        form.Controls.Add(toggle);
+        form.Show();
+        Application.DoEvents();
+
+        // under the pointer it keeps the hover look however often it is painted
+        Raise(toggle, "OnMouseEnter", EventArgs.Empty);
+        Shot(toggle).Dispose();
+        using (Bitmap hovered = Shot(toggle))
+            Assert.Equal(toggle.MouseOverBackColor.ToArgb(), hovered.GetPixel(20, 20).ToArgb());
+        Raise(toggle, "OnMouseLeave", EventArgs.Empty);
+
+        // clicked, so focused, and Active: the active border shows
+        toggle.Active = true;
+        form.Activate();
+        toggle.Focus();
+        Application.DoEvents();
+        Assert.True(toggle.Focused);
+        using (Bitmap active = Shot(toggle))
+            Assert.Equal(toggle.BorderColorActive.ToArgb(), active.GetPixel(1, 20).ToArgb());
+
+        // a paint keeps the Region it has (a new one would repaint the control again)
+        Region region = toggle.Region;
+        toggle.Refresh();
+        Assert.Same(region, toggle.Region);
+
+        // in System style a resize keeps the whole control in its region
+        toggle.Style = RoIconToggle.Styles.System;
+        toggle.Size = new Size(50, 30);
+        Assert.True(toggle.Region.IsVisible(25, 15));
+        form.Close();
+    }
+
+    [Fact]
+    public void RoButton_draws_its_text_at_its_offset_and_size_keeps_its_hover_look_and_stays_whole_in_System_style()
+    {
+        AppStart.Ensure();
+        using var form = new Form { Size = new Size(300, 200) };
+        RoButton Make(Action<RoButton> p_set)
+        {
+            var made = new RoButton { Text = "Hello there", BackColor = Color.White, ForeColor = Color.Black, BorderWidth = 0, Bounds = new Rectangle(0, 0, 120, 40) };
+            p_set(made);
+            form.Controls.Add(made);
+            return made;
+        }
+        var plain = Make(b => { });
+        var moved = Make(b => b.TextOffset = new Point(0, 8));
+        var sized = Make(b => b.AutoSizeFont = true);
+        form.Show();
+        Application.DoEvents();
+
+        var area = new Rectangle(0, 0, 120, 40);
+        Rectangle ink;
+        using (Bitmap shot = Shot(plain)) ink = Ink(shot, area);
+        Assert.False(ink.IsEmpty);
+        using (Bitmap shot = Shot(moved)) Assert.Equal(new Rectangle(ink.X, ink.Y + 8, ink.Width, ink.Height), Ink(shot, area));
+        // AutoSizeFont leaves a text that fits at its size
+        using (Bitmap shot = Shot(sized)) Assert.Equal(ink, Ink(shot, area));
+
+        plain.MouseOverBackColor = Color.Yellow;
+        // under the pointer it keeps the hover look however often it is painted
+        Raise(plain, "OnMouseEnter", EventArgs.Empty);
+        Shot(plain).Dispose();
+        using (Bitmap shot = Shot(plain)) Assert.Equal(Color.Yellow.ToArgb(), shot.GetPixel(5, 5).ToArgb());
+
+        // in System style a resize keeps the whole control in its region
+        plain.Style = RoButton.Styles.System;
+        plain.Size = new Size(100, 30);
+        Assert.True(plain.Region.IsVisible(50, 15));
+        form.Close();
+    }
+
     [Fact]
     public void RoPanel_collapses_to_its_collapsed_width_and_expands_back()
     {

@@ -227,9 +227,13 @@ namespace QuaneLio
             else
                 e.Graphics.SmoothingMode = SmoothingMode.HighSpeed;
 
+            controlPath.Dispose();
+            borderPath.Dispose();
             controlPath = GetGraphPath(0, 0, 0, 0);
             borderPath = GetGraphPath(0, 0, 0, 0);
-            base.Region = new Region(controlPath);
+            using (Region outline = new Region(controlPath))
+                if (base.Region == null || !base.Region.Equals(outline, e.Graphics))
+                    base.Region = outline.Clone();
             TextStringFormat = GetStringFormat(TextAlign);
             if (Text != string.Empty)
             {
@@ -270,8 +274,8 @@ namespace QuaneLio
 
             else
             {
-                TextRectangle = new Rectangle(checked(TextOffset.X + TextOffset.Y + BorderWidth), BorderWidth, checked(base.Width - 2 * BorderWidth), checked(base.Height - 2 * BorderWidth));
-                ImageRectangle = new Rectangle(0, 0, 2, 2);
+                TextRectangle = new Rectangle(checked(TextOffset.X + BorderWidth), checked(TextOffset.Y + BorderWidth), checked(base.Width - 2 * BorderWidth), checked(base.Height - 2 * BorderWidth));
+                ImageRectangle = TextRectangle;
             }
 
             if (AutoSizeFont)
@@ -295,7 +299,6 @@ namespace QuaneLio
             if (paintMode == "mouseOver")
             {
                 paintMouseOver(controlPath, textStringFormat, e);
-                paintMode = "normal";
                 return;
             }
             if (Enabled)
@@ -318,6 +321,7 @@ namespace QuaneLio
 
         private void paintNormal(GraphicsPath p_path, StringFormat p_strFormat, PaintEventArgs ne)
         {
+            backColorBrush.Dispose();
             backColorBrush = new SolidBrush(Color.FromArgb(Transparency, BackColor));
             ne.Graphics.Clear(BackColor);
             ne.Graphics.FillPath(backColorBrush, controlPath);
@@ -329,6 +333,7 @@ namespace QuaneLio
 
             if (BorderWidth > 0)
             {
+                borderPen.Dispose();
                 borderPen = new Pen(BorderColor, BorderWidth);
                 borderPen.Alignment = PenAlignment.Inset;
                 if (BorderWidth < 2)
@@ -338,7 +343,8 @@ namespace QuaneLio
                 
                 ne.Graphics.DrawPath(borderPen, borderPath);
             }
-            ne.Graphics.DrawString(Text, drawFont, new SolidBrush(ForeColor), TextRectangle, TextStringFormat);
+            using (Brush textBrush = new SolidBrush(ForeColor))
+                ne.Graphics.DrawString(Text, drawFont, textBrush, TextRectangle, TextStringFormat);
             ResumeLayout(performLayout: true);
         }
 
@@ -413,6 +419,7 @@ namespace QuaneLio
 
             switch (Style)
             {
+                case Styles.System:
                 case Styles.Rectangle:
                     graphicsPath.AddRectangle(p_rect);
                     break;
@@ -465,6 +472,7 @@ namespace QuaneLio
                     int y3 = checked(ImageRectangle.Y + ImageRectangle.Height / 2 - image.Height / 2);
                     Point point = new Point(x3, y3);
                     be.Graphics.DrawImage(image, point);
+                    image.Dispose();
                     break;
                 case ImageLayout.Stretch:
                     be.Graphics.DrawImage(this.BackgroundImage, ImageRectangle);

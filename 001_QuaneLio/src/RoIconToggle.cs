@@ -211,18 +211,19 @@ namespace QuaneLio
             (GraphicsPath path, GraphicsPath borderPath) tuple = getOutline();
             controlGraphPath = tuple.path;
             borderGraphPath = tuple.borderPath;
-            base.Region = new Region(controlGraphPath);
+            using (Region outline = new Region(controlGraphPath))
+                if (base.Region == null || !base.Region.Equals(outline, e.Graphics))
+                    base.Region = outline.Clone();
 
             if (paintMode == "mouseOver")
             {
                 paintMouseOver(controlGraphPath, textStringFormat, e);
-                paintMode = "normal";
                 return;
             }
 
             if (Enabled)
             {
-                if (Focused)
+                if (Focused && !Active)
                 {
                     paintFocussed(controlGraphPath, textStringFormat, e);
                     return;
@@ -311,6 +312,7 @@ namespace QuaneLio
             borderRectangle = new RectangleF(1, 1, base.Width - 2, base.Height - 2);
             switch (Style)
             {
+                case Styles.System:
                 case Styles.Rectangle:
                     path.AddRectangle(controlRectangle);
                     borderPath.AddRectangle(borderRectangle);
@@ -358,6 +360,7 @@ namespace QuaneLio
                     int y3 = (int)p_rectangle.Y + (int)p_rectangle.Height / 2 - bmp2.Height / 2;
                     Point loc = new Point(x3, y3);
                     be.Graphics.DrawImage(bmp2, loc);
+                    bmp2.Dispose();
                     break;
                 case ImageLayout.Stretch:
                     be.Graphics.DrawImage(bmp, p_rectangle);
