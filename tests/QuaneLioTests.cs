@@ -288,6 +288,16 @@ public class QuaneLioTests
     }
 
     [Fact]
+    public void RoLabel_paints_square_RoundedCorners_at_radius_zero_and_a_hint_without_a_HintFont()
+    {
+        AppStart.Ensure();
+        var label = new RoLabel { Style = RoLabel.Styles.RoundedCorners, CornerRadius = 0, BackColor = Color.Blue, HintText = "Search", HintColor = Color.Red, Bounds = new Rectangle(0, 0, 120, 30) };
+        using Bitmap shot = Shot(label);
+        Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(0, 0).ToArgb());
+        Assert.Contains(Enumerable.Range(0, 120), x => shot.GetPixel(x, 15).R > 200 && shot.GetPixel(x, 15).B < 100);
+    }
+
+    [Fact]
     public void RoPanel_collapses_to_its_collapsed_width_and_expands_back()
     {
         AppStart.Ensure();

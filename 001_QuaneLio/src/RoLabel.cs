@@ -117,7 +117,7 @@ namespace QuaneLio
         public Color BorderColor { get; set; } = Color.Gray;
 
         /// <summary>
-        /// Font for HintText, handed straight to DrawString.
+        /// Font for HintText; while it is not set, the hint uses Font.
         /// </summary>
         [Browsable(true), EditorBrowsable(EditorBrowsableState.Always), Description("Hint text color"), Category("Appearance")]
         public Font HintFont { get; set; }
@@ -243,8 +243,7 @@ namespace QuaneLio
                     return;
 
                 case Styles.RoundedCorners:
-                    // When CornerRadius is zero or negative the paths are not rebuilt, and the
-                    // ones kept from the previous paint are used.
+                    // When CornerRadius is zero or negative the corners are square.
                     if (CornerRadius > 0)
                     {
                         GraphPath = GetRoundedPath(controlRectangle, CornerRadius);
@@ -252,7 +251,14 @@ namespace QuaneLio
                         // the filled shape.
                         BorderPath = GetRoundedPath(borderRectangle, CornerRadius);
                     }
-                    Region = new System.Drawing.Region(GraphPath);
+                    else
+                    {
+                        GraphPath = new GraphicsPath();
+                        GraphPath.AddRectangle(controlRectangle);
+                        BorderPath = new GraphicsPath();
+                        BorderPath.AddRectangle(borderRectangle);
+                    }
+                    SetRegion(GraphPath, e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0) 
                     {
@@ -267,7 +273,7 @@ namespace QuaneLio
                     // Radius comes from the height, so CornerRadius has no effect here; fill and
                     // border share one path.
                     GraphPath = GetRoundCapPath(controlRectangle);
-                    Region = new System.Drawing.Region(GraphPath);
+                    SetRegion(GraphPath, e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0)
                     {
@@ -278,7 +284,7 @@ namespace QuaneLio
 
                 case Styles.RoundLeftCap:
                     GraphPath = GetRoundLeftCapPath(controlRectangle);
-                    Region = new System.Drawing.Region(GraphPath);
+                    SetRegion(GraphPath, e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0)
                     {
@@ -289,7 +295,7 @@ namespace QuaneLio
 
                 case Styles.RoundRightCap:
                     GraphPath = GetRoundRightCapPath(controlRectangle);
-                    Region = new System.Drawing.Region(GraphPath);
+                    SetRegion(GraphPath, e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0)
                     {
@@ -307,7 +313,7 @@ namespace QuaneLio
                     GraphPath = GetTopLabelPath(DrawRectangle, CornerRadius);
                     // Open border with no bottom edge, so the tab's foot carries no line.
                     BorderPath = GetTopLabelBorderPath(DrawRectangle, CornerRadius);
-                    Region = new System.Drawing.Region(RegionPath);
+                    SetRegion(RegionPath, e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0)
                     {
@@ -322,7 +328,7 @@ namespace QuaneLio
                     RegionPath = GetTopLabelPathOnFoot(controlRectangle, CornerRadius);
                     DrawRectangle = new Rectangle(new Point(1, 1), new Size(controlRectangle.Width - 2, controlRectangle.Height - 2));
                     GraphPath = GetTopLabelPathOnFoot(DrawRectangle, CornerRadius);
-                    Region = new System.Drawing.Region(RegionPath);
+                    SetRegion(RegionPath, e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0)
                     {
@@ -338,7 +344,7 @@ namespace QuaneLio
                     DrawRectangle = new Rectangle(new Point(1, 1), new Size(controlRectangle.Width - 2, controlRectangle.Height - 2));
                     GraphPath = GetTrapeziumPath(DrawRectangle);
                     BorderPath = GetTrapeziumBorderPath(DrawRectangle);
-                    Region = new System.Drawing.Region(RegionPath);
+                    SetRegion(RegionPath, e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0)
                     {
@@ -364,8 +370,19 @@ namespace QuaneLio
             // The hint is drawn only when Text is null or empty, so it never overlaps real text.
             if (string.IsNullOrEmpty(Text) && !string.IsNullOrEmpty(HintText))
             {
-                e.Graphics.DrawString(HintText, HintFont, new SolidBrush(HintColor), boundaryRectangle, sf);
+                e.Graphics.DrawString(HintText, HintFont ?? Font, new SolidBrush(HintColor), boundaryRectangle, sf);
             }
+        }
+
+        /// <summary>
+        /// Clips the window to p_path. Region is replaced only when the outline has changed, because
+        /// a new Region repaints the control and a paint would then start the next one.
+        /// </summary>
+        void SetRegion(GraphicsPath p_path, Graphics p_graphics)
+        {
+            using (Region outline = new Region(p_path))
+                if (Region == null || !Region.Equals(outline, p_graphics))
+                    Region = outline.Clone();
         }
 
         /// <summary>
