@@ -298,6 +298,61 @@ public class QuaneLioTests
     }
 
     [Fact]
+    public void RoTabControl_draws_its_labels_itself_with_the_image_above_the_text()
+    {
+        AppStart.Ensure();
+        using var form = new Form { Size = new Size(400, 300) };
+        using var images = new ImageList { ImageSize = new Size(16, 16) };
+        var red = new Bitmap(16, 16);
+        using (Graphics g = Graphics.FromImage(red)) g.Clear(Color.Red);
+        images.Images.Add(red);
+        var tabs = new RoTabControl { ImageList = images, ItemSize = new Size(100, 80), LabelBackColor = Color.Blue, Bounds = new Rectangle(0, 0, 380, 250) };
+        tabs.TabPages.Add(new TabPage("Two"));
+        tabs.TabPages.Add(new TabPage("One") { ImageIndex = 0 });
+        form.Controls.Add(tabs);
+        _ = tabs.Handle;    // lays out the tabs; the bitmap gets their first paint
+
+        using Bitmap shot = Shot(tabs);
+        Rectangle label = tabs.GetTabRect(1);
+        label.Inflate(-2, -2);
+        // drawn by default, the second label too (painted before the selected first one)
+        Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(label.X + 2, label.Y + 2).ToArgb());
+        // the image lies inside the label, above the text
+        var redRows = Enumerable.Range(0, tabs.Height).Where(y => Enumerable.Range(label.Left, label.Width).Any(x => shot.GetPixel(x, y).ToArgb() == Color.Red.ToArgb())).ToList();
+        Rectangle text = Ink(shot, label);
+        Assert.True(redRows.Count > 0 && redRows.Min() >= label.Top && redRows.Max() < text.Top, $"{redRows.FirstOrDefault()}..{redRows.LastOrDefault()} {label} {text}");
+    }
+
+    [Fact]
+    public void Painting_frees_the_scaled_images_it_draws()
+    {
+        AppStart.Ensure();
+        // each paint makes a scaled copy of the image; copies left to the finalizer grow the process by hundreds of MB
+        long Megabytes() { using var self = Process.GetCurrentProcess(); return self.WorkingSet64 >> 20; }
+        long Growth(Control p_control, int p_paints)
+        {
+            using var shot = new Bitmap(p_control.Width, p_control.Height);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            long before = Megabytes();
+            for (int i = 0; i < p_paints; i++) p_control.DrawToBitmap(shot, new Rectangle(Point.Empty, p_control.Size));
+            return Megabytes() - before;
+        }
+        using var big = new Bitmap(900, 900);
+        var button = new RoButton { BackgroundImage = big, Bounds = new Rectangle(0, 0, 100, 100) };
+        Assert.InRange(Growth(button, 60), -1000, 60);
+        var toggle = new RoIconToggle { BackImageInactive = big, Bounds = new Rectangle(0, 0, 400, 400) };
+        Assert.InRange(Growth(toggle, 150), -1000, 60);
+
+        using var images = new ImageList { ImageSize = new Size(256, 256) };
+        images.Images.Add(big);
+        var tabs = new RoTabControl { ImageList = images, ItemSize = new Size(250, 270), Bounds = new Rectangle(0, 0, 300, 400) };
+        tabs.TabPages.Add(new TabPage("One") { ImageIndex = 0 });
+        _ = tabs.Handle;    // lays out the tab
+        Assert.InRange(Growth(tabs, 300), -1000, 60);
+    }
+
+    [Fact]
     public void RoPanel_collapses_to_its_collapsed_width_and_expands_back()
     {
         AppStart.Ensure();

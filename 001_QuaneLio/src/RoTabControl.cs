@@ -46,6 +46,7 @@ public class RoTabControl : TabControl
     public RoTabControl()
     {
         SizeMode = TabSizeMode.Fixed; // Tab sizes don't adjust to labels
+        DrawMode = TabDrawMode.OwnerDrawFixed; // The labels are drawn by tabPage_DrawItem
         DrawItem += tabPage_DrawItem; // Draw control + image
     }
 
@@ -53,7 +54,7 @@ public class RoTabControl : TabControl
 
     public void tabPage_DrawItem(object sender, DrawItemEventArgs e)
     {
-        if (TabLabelBackgroundColors.Count <= e.Index)
+        while (TabLabelBackgroundColors.Count <= e.Index)
         {
             TabLabelBackgroundColors.Add(LabelBackColor);
         }
@@ -77,6 +78,7 @@ public class RoTabControl : TabControl
             e.Bounds.Width - 4,
             e.Bounds.Height - 4);
             e.Graphics.FillRectangle(labelBackgroundBrush, labelRect);
+            labelBackgroundBrush.Dispose();
 
             // Show name and image
             bool hasText = TabPages[e.Index].Text != string.Empty;
@@ -106,14 +108,14 @@ public class RoTabControl : TabControl
                 }
                 // calculate the maximum size of a square for the image to fit in
                 labelImageHspace = e.Bounds.Width;
-                labelImageVspace = e.Bounds.Height - textRect.Height;
+                labelImageVspace = labelRect.Height - textRect.Height;
                 labelImageSquareSize = Math.Min(
                     labelImageHspace,
                     labelImageVspace);
                 // center the image horizontal and on the empty space vertical
                 imageRect = new Rectangle(
                     labelRect.X + (labelRect.Width - labelImageSquareSize) / 2,
-                    labelRect.Y + 5 + labelRect.Height - textRect.Y - labelImageSquareSize / 2,
+                    labelRect.Y + (textRect.Y - labelRect.Y - labelImageSquareSize) / 2,
                     labelImageSquareSize,
                     labelImageSquareSize);
             }
@@ -133,8 +135,9 @@ public class RoTabControl : TabControl
             }
             if (hasImage)
             {
-                Bitmap imageOverlay = ScaleBitmapToRectProportionally(
-                    (Bitmap)ImageList.Images[TabPages[e.Index].ImageIndex],
+                using Bitmap listImage = (Bitmap)ImageList.Images[TabPages[e.Index].ImageIndex];
+                using Bitmap imageOverlay = ScaleBitmapToRectProportionally(
+                    listImage,
                     labelImageSquareSize - 2,
                     labelImageSquareSize - 2);
                 e.Graphics.DrawImage(
