@@ -93,6 +93,7 @@ namespace QuaneLio
         private void setTemplateProperties(RoSwitch p_template)
         {
             Style = p_template.Style;
+            ImageHeight = p_template.ImageHeight;
             SlideRatio = p_template.SlideRatio;
 
             KeyholeBorderWidth = p_template.KeyholeBorderWidth;
@@ -113,7 +114,7 @@ namespace QuaneLio
             LampColorOffCenter = p_template.LampColorOffCenter;
             LampColorOffOutside = p_template.LampColorOffOutside;
 
-            MouseOverBorderColor = p_template.MouseOverBorderColor;
+            KeyholeBorderColor = p_template.KeyholeBorderColor;
 
             BackColor = p_template.BackColor;
             ForeColor = p_template.ForeColor;
@@ -218,14 +219,15 @@ namespace QuaneLio
                         lampRectangle = new Rectangle(irisRectangle.X + IrisWidth, irisRectangle.Y + IrisWidth, irisRectangle.Width - 2 * IrisWidth, irisRectangle.Height - 2 * IrisWidth);
 
                         regionPath = GetRoundCapPath(regionRectangle);
-                        Region = new Region(regionPath);
+                        using (Region outline = new Region(regionPath))
+                            if (Region == null || !Region.Equals(outline, e.Graphics))
+                                Region = outline.Clone();
                         backColorBrush = new SolidBrush(useBackColor);
                         e.Graphics.FillPath(backColorBrush, regionPath);
 
                         if (paintMode == "mouseOver")
                         {
                             paintMouseOver(regionPath, e);
-                            paintMode = "normal";
                         }
                         else
                         {
@@ -298,14 +300,15 @@ namespace QuaneLio
 
                         lampRectangle = new Rectangle(irisRectangle.X + IrisWidth, irisRectangle.Y + IrisWidth, irisRectangle.Width - 2 * IrisWidth, irisRectangle.Height - 2 * IrisWidth);
 
-                        Region = new Region(regionRectangle);
+                        using (Region outline = new Region(regionRectangle))
+                            if (Region == null || !Region.Equals(outline, e.Graphics))
+                                Region = outline.Clone();
                         backColorBrush = new SolidBrush(useBackColor);
                         e.Graphics.FillRectangle(backColorBrush, regionRectangle);
 
                         if (paintMode == "mouseOver")
                         {
                             paintMouseOver(regionRectangle, e);
-                            paintMode = "normal";
                         }
                         else
                         {
@@ -381,7 +384,6 @@ namespace QuaneLio
                         if (paintMode == "mouseOver")
                         {
                             paintMouseOver(regionRectangle, e);
-                            paintMode = "normal";
                         }
                         else
                         {
@@ -449,7 +451,6 @@ namespace QuaneLio
                             {
                                 Pen keyholeBorderPen = new Pen(useMouseOverBorderColor, KeyholeBorderWidth);
                                 e.Graphics.DrawPath(keyholeBorderPen, keyholePath);
-                                paintMode = "normal";
                             }
                         }
                         else
@@ -516,7 +517,6 @@ namespace QuaneLio
                         if (paintMode == "mouseOver")
                         {
                             paintMouseOver(regionRectangle, e);
-                            paintMode = "normal";
                         }
                         else
                         {
@@ -586,7 +586,6 @@ namespace QuaneLio
                                 Pen keyholeBorderPen = new Pen(useMouseOverBorderColor, KeyholeBorderWidth);
                                 keyholeBorderPen.Alignment = PenAlignment.Inset;
                                 e.Graphics.DrawPath(keyholeBorderPen, keyholePath);
-                                paintMode = "normal";
                             }
                         }
                         else
