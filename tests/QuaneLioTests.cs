@@ -193,6 +193,165 @@ public class QuaneLioTests
         Assert.False(File.Exists(Path.Combine(folder, "pic$.jpg")));
     }
 
+    /// <summary>Paints p_control as it is into a bitmap of its size.</summary>
+    private static Bitmap Shot(Control p_control)
+    {
+        var shot = new Bitmap(p_control.Width, p_control.Height);
+        p_control.DrawToBitmap(shot, new Rectangle(Point.Empty, p_control.Size));
+        return shot;
+    }
+
+    /// <summary>The smallest rectangle holding the dark (text) pixels of p_shot inside p_area.</summary>
+    private static Rectangle Ink(Bitmap p_shot, Rectangle p_area)
+    {
+        var dark = Enumerable.Range(p_area.Left, p_area.Width).SelectMany(x => Enumerable.Range(p_area.Top, p_area.Height).Select(y => new Point(x, y)))
+            .Where(p => p_shot.GetPixel(p.X, p.Y) is var c && Math.Max(c.R, Math.Max(c.G, c.B)) < 110).ToList();
+        if (dark.Count == 0) return Rectangle.Empty;
+        return Rectangle.FromLTRB(dark.Min(p => p.X), dark.Min(p => p.Y), dark.Max(p => p.X) + 1, dark.Max(p => p.Y) + 1);
+    }
+
+    [Fact]
+    public void RoIconToggle_keeps_its_hover_look_shows_Active_when_focused_and_stays_whole_in_System_style()
+    {
+        AppStart.Ensure();
+        using var form = new Form { Size = new Size(300, 200) };
+        var toggle = new RoIconToggle { BackColor = Color.Blue, Bounds = new Rectangle(0, 0, 40, 40) };
+        form.Controls.Add(toggle);
+        form.Show();
+        Application.DoEvents();
+
+        // under the pointer it keeps the hover look however often it is painted
+        Raise(toggle, "OnMouseEnter", EventArgs.Empty);
+        Shot(toggle).Dispose();
+        using (Bitmap hovered = Shot(toggle))
+            Assert.Equal(toggle.MouseOverBackColor.ToArgb(), hovered.GetPixel(20, 20).ToArgb());
+        Raise(toggle, "OnMouseLeave", EventArgs.Empty);
+
+        // clicked, so focused, and Active: the active border shows
+        toggle.Active = true;
+        form.Activate();
+        toggle.Focus();
+        Application.DoEvents();
+        Assert.True(toggle.Focused);
+        using (Bitmap active = Shot(toggle))
+            Assert.Equal(toggle.BorderColorActive.ToArgb(), active.GetPixel(1, 20).ToArgb());
+
+        // a paint keeps the Region it has (a new one would repaint the control again)
+        Region region = toggle.Region;
+        toggle.Refresh();
+        Assert.Same(region, toggle.Region);
+
+        // in System style a resize keeps the whole control in its region
+        toggle.Style = RoIconToggle.Styles.System;
+        toggle.Size = new Size(50, 30);
+        Assert.True(toggle.Region.IsVisible(25, 15));
+        form.Close();
+    }
+
+    [Fact]
+    public void RoButton_draws_its_text_at_its_offset_and_size_keeps_its_hover_look_and_stays_whole_in_System_style()
+    {
+        AppStart.Ensure();
+        using var form = new Form { Size = new Size(300, 200) };
+        RoButton Make(Action<RoButton> p_set)
+        {
+            var made = new RoButton { Text = "Hello there", BackColor = Color.White, ForeColor = Color.Black, BorderWidth = 0, Bounds = new Rectangle(0, 0, 120, 40) };
+            p_set(made);
+            form.Controls.Add(made);
+            return made;
+        }
+        var plain = Make(b => { });
+        var moved = Make(b => b.TextOffset = new Point(0, 8));
+        var sized = Make(b => b.AutoSizeFont = true);
+        form.Show();
+        Application.DoEvents();
+
+        var area = new Rectangle(0, 0, 120, 40);
+        Rectangle ink;
+        using (Bitmap shot = Shot(plain)) ink = Ink(shot, area);
+        Assert.False(ink.IsEmpty);
+        using (Bitmap shot = Shot(moved)) Assert.Equal(new Rectangle(ink.X, ink.Y + 8, ink.Width, ink.Height), Ink(shot, area));
+        // AutoSizeFont leaves a text that fits at its size
+        using (Bitmap shot = Shot(sized)) Assert.Equal(ink, Ink(shot, area));
+
+        plain.MouseOverBackColor = Color.Yellow;
+        // under the pointer it keeps the hover look however often it is painted
+        Raise(plain, "OnMouseEnter", EventArgs.Empty);
+        Shot(plain).Dispose();
+        using (Bitmap shot = Shot(plain)) Assert.Equal(Color.Yellow.ToArgb(), shot.GetPixel(5, 5).ToArgb());
+
+        // in System style a resize keeps the whole control in its region
+        plain.Style = RoButton.Styles.System;
+        plain.Size = new Size(100, 30);
+        Assert.True(plain.Region.IsVisible(50, 15));
+        form.Close();
+    }
+
+    [Fact]
+    public void RoLabel_paints_square_RoundedCorners_at_radius_zero_and_a_hint_without_a_HintFont()
+    {
+        AppStart.Ensure();
+        var label = new RoLabel { Style = RoLabel.Styles.RoundedCorners, CornerRadius = 0, BackColor = Color.Blue, HintText = "Search", HintColor = Color.Red, Bounds = new Rectangle(0, 0, 120, 30) };
+        using Bitmap shot = Shot(label);
+        Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(0, 0).ToArgb());
+        Assert.Contains(Enumerable.Range(0, 120), x => shot.GetPixel(x, 15).R > 200 && shot.GetPixel(x, 15).B < 100);
+    }
+
+    [Fact]
+    public void RoTabControl_draws_its_labels_itself_with_the_image_above_the_text()
+    {
+        AppStart.Ensure();
+        using var form = new Form { Size = new Size(400, 300) };
+        using var images = new ImageList { ImageSize = new Size(16, 16) };
+        var red = new Bitmap(16, 16);
+        using (Graphics g = Graphics.FromImage(red)) g.Clear(Color.Red);
+        images.Images.Add(red);
+        var tabs = new RoTabControl { ImageList = images, ItemSize = new Size(100, 80), LabelBackColor = Color.Blue, Bounds = new Rectangle(0, 0, 380, 250) };
+        tabs.TabPages.Add(new TabPage("Two"));
+        tabs.TabPages.Add(new TabPage("One") { ImageIndex = 0 });
+        form.Controls.Add(tabs);
+        _ = tabs.Handle;    // lays out the tabs; the bitmap gets their first paint
+
+        using Bitmap shot = Shot(tabs);
+        Rectangle label = tabs.GetTabRect(1);
+        label.Inflate(-2, -2);
+        // drawn by default, the second label too (painted before the selected first one)
+        Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(label.X + 2, label.Y + 2).ToArgb());
+        // the image lies inside the label, above the text
+        var redRows = Enumerable.Range(0, tabs.Height).Where(y => Enumerable.Range(label.Left, label.Width).Any(x => shot.GetPixel(x, y).ToArgb() == Color.Red.ToArgb())).ToList();
+        Rectangle text = Ink(shot, label);
+        Assert.True(redRows.Count > 0 && redRows.Min() >= label.Top && redRows.Max() < text.Top, $"{redRows.FirstOrDefault()}..{redRows.LastOrDefault()} {label} {text}");
+    }
+
+    [Fact]
+    public void Painting_frees_the_scaled_images_it_draws()
+    {
+        AppStart.Ensure();
+        // each paint makes a scaled copy of the image; copies left to the finalizer grow the process by hundreds of MB
+        long Megabytes() { using var self = Process.GetCurrentProcess(); return self.WorkingSet64 >> 20; }
+        long Growth(Control p_control, int p_paints)
+        {
+            using var shot = new Bitmap(p_control.Width, p_control.Height);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            long before = Megabytes();
+            for (int i = 0; i < p_paints; i++) p_control.DrawToBitmap(shot, new Rectangle(Point.Empty, p_control.Size));
+            return Megabytes() - before;
+        }
+        using var big = new Bitmap(900, 900);
+        var button = new RoButton { BackgroundImage = big, Bounds = new Rectangle(0, 0, 100, 100) };
+        Assert.InRange(Growth(button, 60), -1000, 60);
+        var toggle = new RoIconToggle { BackImageInactive = big, Bounds = new Rectangle(0, 0, 400, 400) };
+        Assert.InRange(Growth(toggle, 150), -1000, 60);
+
+        using var images = new ImageList { ImageSize = new Size(256, 256) };
+        images.Images.Add(big);
+        var tabs = new RoTabControl { ImageList = images, ItemSize = new Size(250, 270), Bounds = new Rectangle(0, 0, 300, 400) };
+        tabs.TabPages.Add(new TabPage("One") { ImageIndex = 0 });
+        _ = tabs.Handle;    // lays out the tab
+        Assert.InRange(Growth(tabs, 300), -1000, 60);
+    }
+
     [Fact]
     public void RoPanel_collapses_to_its_collapsed_width_and_expands_back()
     {
