@@ -133,10 +133,10 @@ public class QuaneLioTests
         labels.Sort(new LabelComparer());
         Assert.Equal(new[] { "alpha", "beta", "gamma" }, labels.Select(l => l.Text));
 
-        // CheckedListBoxItem compares like RoLabel.CompareTo: by text alone, the other item's text first
+        // CheckedListBoxItem sorts by its text alone, ascending
         var items = new List<CheckedListBoxItem> { new("b", 1, true), new("c", 3), new("a", 2, true) };
         items.Sort();
-        Assert.Equal(new[] { "c", "b", "a" }, items.Select(i => i.ToString()));
+        Assert.Equal(new[] { "a", "b", "c" }, items.Select(i => i.ToString()));
     }
 
     [Fact]

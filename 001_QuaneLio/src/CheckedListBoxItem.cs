@@ -32,6 +32,6 @@ public class CheckedListBoxItem : IComparable<CheckedListBoxItem>
     }
 
     public int CompareTo(CheckedListBoxItem s) {
-        return string.Compare(s.ItemText, ItemText); 
+        return string.Compare(ItemText, s.ItemText); 
     }
 }
