@@ -233,4 +233,15 @@ public class QuaneLioTests
         Assert.Equal(new RectangleF(0, 0, 180, 100), fixedPanel.ControlPath.GetBounds());
         form.Close();
     }
+
+    [Fact]
+    public void A_timed_out_MessageForm_stops_its_timer()
+    {
+        AppStart.Ensure();
+        using var form = new MessageForm("Gone soon", "HQ", "Yes", "No", 2, 300);
+        Assert.Equal(DialogResult.No, Modal(() => form.ShowDialog(), null).result);
+        // a timer left running presses the button again on its next tick and so disposes the form
+        PumpUntil(() => form.IsDisposed, 1200);
+        Assert.False(form.IsDisposed);
+    }
 }

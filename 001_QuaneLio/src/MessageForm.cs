@@ -537,6 +537,7 @@ namespace QuaneLio {
         /// </summary>
         private void tmrTimeout_Tick(object sender, EventArgs e)
         {
+            tmrTimeout.Stop();
             //hier den richtigen Button klicken! Wir haben leider keine Ahnung, welcher es ist
             if (this.AcceptButton == btn1) { Btn1Click(null, null); }
             if (this.AcceptButton == btn2) { Btn2Click(null, null); }
@@ -555,7 +556,7 @@ namespace QuaneLio {
 
         private void MessageForm_MouseLeave(object sender, EventArgs e)
         {
-            this.Cursor = Cursors.Hand;
+            this.Cursor = Cursors.Default;
         }
 
         private void MessageForm_FormClosing(object sender, FormClosingEventArgs e)
