@@ -234,6 +234,14 @@ public class QuaneLioTests
         form.Close();
     }
 
+    /// <summary>Paints a control onto a new bitmap through its own OnPaint.</summary>
+    private static Bitmap Paint(Control p_control, int p_width, int p_height)
+    {
+        var shot = new Bitmap(p_width, p_height);
+        using (var g = Graphics.FromImage(shot)) Raise(p_control, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, p_width, p_height)));
+        return shot;
+    }
+
     [Fact]
     public void A_timed_out_MessageForm_stops_its_timer()
     {
@@ -243,5 +251,33 @@ public class QuaneLioTests
         // a timer left running presses the button again on its next tick and so disposes the form
         PumpUntil(() => form.IsDisposed, 1200);
         Assert.False(form.IsDisposed);
+    }
+
+    [Fact]
+    public void RoForm_keeps_a_resize_by_its_right_edge_and_each_paint_releases_the_last_ones_pen_path_and_region()
+    {
+        AppStart.Ensure();
+        using var form = new RoForm { Collapsable = true, Size = new Size(300, 200) };
+        int changes = 0;
+        form.MetricsChanged += (s, e) => changes++;
+        form.Show();
+        Application.DoEvents();
+
+        Raise(form, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 298, 100, 0));
+        Raise(form, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 338, 100, 0));
+        Raise(form, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 338, 100, 0));
+        Assert.Equal((340, 1), (form.Width, changes));
+        form.ToggleCollapsedState(form);
+        Assert.Equal(22, form.Height);
+        form.ToggleCollapsedState(form);
+        Assert.Equal(new Size(340, 200), form.Size);
+
+        Paint(form, 340, 200).Dispose();
+        (Pen pen, var path, Region region) = (form.borderPen, form.GraphPath, form.Region);
+        using Bitmap shot = Paint(form, 340, 200);
+        Assert.Throws<ArgumentException>(() => pen.Width);
+        Assert.Throws<ArgumentException>(() => path.PointCount);
+        Assert.Throws<ArgumentException>(() => region.GetBounds(Graphics.FromImage(shot)));
+        form.Close();
     }
 }

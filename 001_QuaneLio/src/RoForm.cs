@@ -353,6 +353,13 @@ public class RoForm : Form
             titleRectangle = new Rectangle(BorderWidth, BorderWidth, AppliedSize.Width, TitlebarHeight);
         }
 
+        // Release the last paint's brushes and pens before making new ones
+        backgroundBrush?.Dispose();
+        borderPen?.Dispose();
+        titlebarBrush?.Dispose();
+        FooterbarBrush?.Dispose();
+        titlebarLinePen?.Dispose();
+
         // Background
         backgroundBrush = new SolidBrush(BackColor);
 
@@ -372,7 +379,7 @@ public class RoForm : Form
         titleRectangle = new Rectangle(0, 0, rectForm.Width, TitlebarHeight);
         var rectFooterbar = new Rectangle(0, (rectForm.Bottom - FooterbarHeight), rectForm.Width, FooterbarHeight);
 
-        var sf = new StringFormat();
+        using var sf = new StringFormat();
         sf.Alignment = StringAlignment.Center;
         sf.LineAlignment = StringAlignment.Center;
 
@@ -392,7 +399,9 @@ public class RoForm : Form
             case Styles.RoundedCorners:
                 if (CornerRadius > 0)
                 {
+                    GraphPath?.Dispose();
                     GraphPath = GetRoundedCornersPath(rectForm, CornerRadius);
+                    Region?.Dispose();
                     this.Region = new Region(GraphPath);
 
                     // Paint background
@@ -424,10 +433,12 @@ public class RoForm : Form
                 break;
 
             case Styles.Rectangle:
+                GraphPath?.Dispose();
                 GraphPath = new GraphicsPath();
                 GraphPath.AddRectangle(rectForm);
 
                 // Paint background
+                Region?.Dispose();
                 this.Region = new Region(GraphPath);
                 e.Graphics.FillPath(backgroundBrush, GraphPath);
                 e.Graphics.FillRectangle(backgroundBrush, rectForm);
@@ -594,7 +605,7 @@ public class RoForm : Form
 
     private void RoForm_MouseUp(object sender, MouseEventArgs e)
     {
-        if (e.Location == this.lastMouseLocation)
+        if (this.mouseDown)
         {
             MouseIsUp(this, e);
             Invalidate();
@@ -723,6 +734,7 @@ public class RoForm : Form
                 }
 
                 CollapsedSize = new Size(Width, TitlebarHeight + TitlebarLineWidth - 1);
+                ExpandedSize = Size;
 
                 // Inform main form that this form has changed position or size
                 // so that main form may update visibility and settings
