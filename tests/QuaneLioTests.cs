@@ -280,4 +280,35 @@ public class QuaneLioTests
         Assert.Throws<ArgumentException>(() => region.GetBounds(Graphics.FromImage(shot)));
         form.Close();
     }
+
+    [Fact]
+    public void A_cloned_RoLink_paints_in_the_grid_it_is_placed_in_and_blank_outside_one()
+    {
+        AppStart.Ensure();
+        using var form = new Form { Size = new Size(300, 200) };
+        var grid = new RoLinkGrid { Bounds = new Rectangle(0, 0, 200, 150), LinkIconWidth = 32, LinkIconHeight = 32, TextboxWidth = 60, TextboxHeight = 20 };
+        form.Controls.Add(grid);
+        form.Show();
+        RoLink clone = new RoLink("", "HQ", grid.Handle).CloneLinkIcon();
+        grid.Controls.Add(clone);
+        Paint(clone, 64, 58).Dispose();
+        Assert.Equal(new Size(64, 58), clone.Size);
+
+        RoLink loose = clone.CloneLinkIcon();
+        form.Controls.Add(loose);
+        Paint(loose, 64, 58).Dispose();
+        form.Close();
+    }
+
+    [Fact]
+    public void RoList_rows_carry_their_values_and_a_one_type_filter_stays()
+    {
+        AppStart.Ensure();
+        using var list = new RoList();
+        list.Rows.Add(RoList.MakeDgvRow(true, "HQ", 7, "tag"));
+        Assert.Equal(new object[] { true, "HQ", 7, "tag" }, list.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+        Assert.IsType<DataGridViewCheckBoxCell>(list.Rows[0].Cells[0]);
+
+        Assert.Equal("Text files|*.txt", RoOpenFileDialog.SetDefaultFileType("Text files:*.txt", "txt"));
+    }
 }

@@ -122,6 +122,10 @@ namespace QuaneLio
         // Paint the link container
         private void PaintLink()
         {
+            // A tile made without a grid handle (CloneLinkIcon) takes the grid it is placed in;
+            // outside a grid there are no sizes to paint it by.
+            ParentGrid ??= Parent as RoLinkGrid;
+            if (ParentGrid == null) return;
             // The cursor is converted to client coordinates, so the hover colour shows only while
             // the pointer is over this tile.
             if (this.ClientRectangle.Contains(this.PointToClient(Cursor.Position)))
@@ -167,7 +171,7 @@ namespace QuaneLio
                                         TextFormatFlags.EndEllipsis | 
                                         TextFormatFlags.Default;
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;		// anti aliasing
-            TextRenderer.DrawText(g, LinkTitle, LinkTitleFont, rect, LinkTitleColor, txtFormat);
+            TextRenderer.DrawText(g, LinkTitle, LinkTitleFont ?? Font, rect, LinkTitleColor, txtFormat);
 
         }
 

@@ -80,6 +80,7 @@ namespace QuaneLio
         internal static DataGridViewRow MakeDgvRow(bool p_checked, string p_text, int p_id, object p_tag)
         {
             DataGridViewRow dgvRow = new DataGridViewRow();
+            dgvRow.Cells.AddRange(new DataGridViewCheckBoxCell(), new DataGridViewTextBoxCell(), new DataGridViewTextBoxCell(), new DataGridViewTextBoxCell());
 
             dgvRow.SetValues(p_checked, p_text, p_id, p_tag);
             dgvRow.DefaultCellStyle.Font = new Font("Arial", 11);

@@ -40,7 +40,7 @@ namespace QuaneLio
         public static string SetDefaultFileType(string p_filter, string p_defaultFilterExtension)
         {
             // invalid entry
-            if (string.IsNullOrEmpty(p_defaultFilterExtension) || string.IsNullOrEmpty(p_filter) || !p_filter.Contains(p_defaultFilterExtension) || !p_filter.Contains("|"))
+            if (string.IsNullOrEmpty(p_defaultFilterExtension) || string.IsNullOrEmpty(p_filter) || !p_filter.Contains(p_defaultFilterExtension) || !p_filter.Contains(":"))
                 return "All files|*.*";
 
             string newFilter = "";
