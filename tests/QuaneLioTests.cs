@@ -311,4 +311,49 @@ public class QuaneLioTests
 
         Assert.Equal("Text files|*.txt", RoOpenFileDialog.SetDefaultFileType("Text files:*.txt", "txt"));
     }
+
+    [Fact]
+    public void RoTimeCircle_takes_its_size_colour_width_and_timespans()
+    {
+        AppStart.Ensure();
+        using var circle = new RoTimeCircle { Size = new Size(40, 40), CircleColor = Color.Red, CircleLineWidth = 6, FullCircleTimespan = 1000, ReportTimespan = 250 };
+        Assert.Equal(new Size(40, 40), circle.ClientSize);
+        circle.Start();
+        Assert.Equal(250, circle.CircleTimer.Interval);
+        circle.Stop();
+        // the first tick draws a quarter circle from the top to the right, 6 px wide: (31, 8) lies at 45
+        // degrees, 16.3 px from the centre, inside that line and outside a 4 px one
+        using Bitmap shot = Paint(circle, 40, 40);
+        Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(31, 8).ToArgb());
+    }
+
+    [Fact]
+    public void RoTrackbar_takes_a_value_before_its_range_and_is_grey_only_while_disabled()
+    {
+        AppStart.Ensure();
+        Assert.Equal("0", new RoTrackbar { Value = 3 }.Text);
+
+        using var trackbar = new RoTrackbar { MaxValue = 10, BarColor = Color.Blue, Size = new Size(100, 30) };
+        trackbar.Enabled = false;
+        using (Bitmap disabled = Paint(trackbar, 100, 30)) Assert.Equal(Color.Gray.ToArgb(), disabled.GetPixel(80, 15).ToArgb());
+        trackbar.Enabled = true;
+        using (Bitmap enabled = Paint(trackbar, 100, 30)) Assert.Equal(Color.Blue.ToArgb(), enabled.GetPixel(80, 15).ToArgb());
+    }
+
+    [Fact]
+    public void RoNumericUpDown_keeps_Value_and_text_together_within_its_limits()
+    {
+        AppStart.Ensure();
+        var upDown = new RoNumericUpDown { Minimum = 1, Maximum = 12, Step = 5, Value = 9 };
+        Control text = upDown.Controls["textBox1"];
+        Assert.Equal("9", text.Text);
+        Raise(upDown.pxbUp, "OnClick", EventArgs.Empty);
+        Assert.Equal((12, "12"), (upDown.Value, text.Text));
+        text.Text = "";
+        Raise(upDown.pxbDown, "OnClick", EventArgs.Empty);
+        Assert.Equal("7", text.Text);
+        text.Text = "3";
+        Raise(upDown.pxbDown, "OnClick", EventArgs.Empty);
+        Assert.Equal((1, "1"), (upDown.Value, text.Text));
+    }
 }

@@ -1,7 +1,7 @@
 /*
  * Adds two picture-box buttons to a text box, and each click raises or lowers the shown number by
- * Step. The text itself is the working value: each click parses it, applies Step and writes the
- * result back. The constructor fills the text from Value.
+ * Step, within Minimum and Maximum. Value is the working value: setting it writes the text, and a
+ * typed whole number becomes the new Value. The constructor fills the text from Value.
  */
 using System;
 using System.Windows.Forms;
@@ -16,7 +16,8 @@ namespace QuaneLio
         [EditorBrowsable(EditorBrowsableState.Always)]
         [Description("Value of the textbox")]
         [Category("Default")]
-        public int Value { get; set; }
+        public int Value { get { return val; } set { val = value; textBox1.Text = val.ToString(); } }
+        private int val;
 
         [Browsable(true)]
         [EditorBrowsable(EditorBrowsableState.Always)]
@@ -48,21 +49,20 @@ namespace QuaneLio
         // Event
         private void TextBox1_TextChanged(object sender, EventArgs e)
         {
-
+            if (int.TryParse(textBox1.Text, out int typed)) val = typed;
         }
 
         // Event
         private void pxbUp_Click(object sender, EventArgs e)
         {
-            // Convert.ToInt32 throws FormatException when the text is not an integer; for example,
-            // "5" with Step 1 becomes "6".
-            textBox1.Text = (Convert.ToInt32(textBox1.Text) + Step).ToString();
+            // For example, "5" with Step 1 becomes "6"; text that is no number steps from the last Value.
+            Value = Math.Min(Maximum, Value + Step);
         }
 
         // Event
         private void pxbDown_Click(object sender, EventArgs e)
         {
-            textBox1.Text = (Convert.ToInt32(textBox1.Text) - Step).ToString();
+            Value = Math.Max(Minimum, Value - Step);
         }
     }
 }

@@ -31,7 +31,7 @@ public class RoTimeCircle : PictureBox
     [EditorBrowsable(EditorBrowsableState.Always)]
     [Description("Control Size")]
     [Category("Appearance")]
-    public new Size Size { get; set; }
+    public new Size Size { get => base.Size; set => base.Size = value; }
 
     public System.Windows.Forms.Timer CircleTimer
     {
@@ -129,6 +129,8 @@ public class RoTimeCircle : PictureBox
     {
         try
         {
+            CirclePen.Color = CircleColor;
+            CirclePen.Width = CircleLineWidth;
             CircleRect = new Rectangle(
                x: 1,
                y: 1,
@@ -154,6 +156,8 @@ public class RoTimeCircle : PictureBox
         }
 
         SweepsPerCircle = (int)(FullCircleTimespan / ReportTimespan);
+        TickSweepAngle = (int)(360f * ReportTimespan / FullCircleTimespan);
+        CircleTimer!.Interval = (int)ReportTimespan;
         CirclesDone = 0;
         SweepsDone = 0;
         CircleTimer!.Start();

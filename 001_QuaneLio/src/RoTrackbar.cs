@@ -63,7 +63,7 @@ namespace QuaneLio
 				    ValueChanged(this, null);
 			    }
 			    Text = val.ToString();
-			    clickX = barMargin + ((val - MinValue) * barLength) / (MaxValue - MinValue);
+			    if (MaxValue != MinValue) clickX = barMargin + ((val - MinValue) * barLength) / (MaxValue - MinValue);
 		    }
 	    }
 
@@ -263,12 +263,12 @@ namespace QuaneLio
 		    rectangleBase = new Rectangle(0, 0, Width,Height); 
 		    e.Graphics.FillRectangle(new SolidBrush(this.BackColor), rectangleBase);
 
+		    var userColors = (BarColor, BarColorStart, BarColorEnd, HoverBorderColor, SliderColor, TickMarkColor);
 		    if (this.Enabled == false)
 		    {
 			    BarColor = Color.Gray;
 			    BarColorStart = Color.Gray;
 			    BarColorEnd = Color.Gray;
-			    ForeColor = Color.Gray;
 			    HoverBorderColor = this.BackColor;
 			    SliderColor = Color.Gray;
 			    TickMarkColor = Color.Gray;
@@ -449,7 +449,7 @@ namespace QuaneLio
 
 		    if (WriteValueText == true)
 		    {
-			    e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), rectangleBase, textStringFormat);
+			    e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.Enabled ? this.ForeColor : Color.Gray), rectangleBase, textStringFormat);
 		    }
 
 		    if (mouseIsOver == true)
@@ -460,6 +460,8 @@ namespace QuaneLio
 			    penHover.Alignment = PenAlignment.Inset;
 			    e.Graphics.DrawRectangle(penHover, rectangleHover);
 		    }	
+		    // the grey of a disabled paint is for that paint alone
+		    (BarColor, BarColorStart, BarColorEnd, HoverBorderColor, SliderColor, TickMarkColor) = userColors;
 	    }
 
 	    private void paintTickMarks(Rectangle p_base, Rectangle p_bar, PaintEventArgs te)
