@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing.Imaging;
 using System.Net;
 using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using Photon;
 using Timer = System.Windows.Forms.Timer;
@@ -355,5 +356,23 @@ public class QuaneLioTests
         text.Text = "3";
         Raise(upDown.pxbDown, "OnClick", EventArgs.Empty);
         Assert.Equal((1, "1"), (upDown.Value, text.Text));
+    }
+
+    [Fact]
+    public void RoTreeView_serializes_root_nodes_of_the_same_text_and_reads_them_back()
+    {
+        AppStart.Ensure();
+        var tree = new RoTreeView();
+        tree.Nodes.Add("HQ");
+        tree.Nodes.Add("HQ");
+        tree.Nodes.Add("other");
+        var stream = new MemoryStream();
+        tree.Serialize(stream, new BinaryFormatter());
+
+        stream.Position = 0;
+        var copy = new RoTreeView();
+        copy.Nodes.Add("old");
+        copy.Deserialize(stream, new BinaryFormatter());
+        Assert.Equal(new[] { "HQ", "HQ", "other" }, copy.Nodes.Cast<TreeNode>().Select(n => n.Text));
     }
 }

@@ -34,16 +34,16 @@ namespace QuaneLio
 	    {
 		    foreach (System.Windows.Forms.TreeNode node in this.Nodes)
 		    {
-			    info.AddValue(node.FullPath, node);
+			    info.AddValue(node.Index.ToString(), node);
 		    }
 	    }
 
-	    public void Serialize(Stream stream, XmlSerializer formatter)
+	    public void Serialize(Stream stream, IFormatter formatter)
 	    {
 		    formatter.Serialize(stream, this);
 	    }
 
-	    public void Deserialize(Stream stream, XmlSerializer formatter)
+	    public void Deserialize(Stream stream, IFormatter formatter)
 	    {
 		    this.Nodes.Clear();
 
