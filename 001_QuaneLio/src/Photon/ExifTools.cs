@@ -1,5 +1,5 @@
 /*
- * Writes a UTF-8 comment into a JPEG's metadata while keeping a backup, and packs a decimal
+ * Writes a Unicode comment into a JPEG's metadata while keeping a backup, and packs a decimal
  * coordinate into EXIF rational bytes. AddComment re-encodes the file in memory, tags the decoded
  * bitmap through AddProperty, then replaces the original file; the bitmap stays in the static img
  * field afterwards.
@@ -18,6 +18,8 @@ public class ExifTools {
 	public const short ExifTypeAscii = 2;
 
 	private const short ExifTypeRational = 5;
+
+	private const short ExifTypeUndefined = 7;
 
 	private const int ExifTagGPSVersionID = 0;
 
@@ -66,9 +68,11 @@ public class ExifTools {
 			// long as img is used.
 			WorkImage.Dispose();
 			ms.Seek(0, SeekOrigin.Begin);
+			img?.Dispose();
 			img = (Bitmap)Image.FromStream(ms);
-			byte[] commentBytes = System.Text.Encoding.UTF8.GetBytes(comment);
-			if (AddProperty(img, ExifTagUserComment, ExifTypeByte, commentBytes)) {
+			// A user comment is UNDEFINED data that starts with its 8-byte character code.
+			byte[] commentBytes = [.. System.Text.Encoding.ASCII.GetBytes("UNICODE\0"), .. System.Text.Encoding.Unicode.GetBytes(comment)];
+			if (AddProperty(img, ExifTagUserComment, ExifTypeUndefined, commentBytes)) {
 				// The replace is case-sensitive, e.g. pics/a.jpg becomes pics/a$.jpg, and that
 				// copy keeps the original as the backup.
 				string newfile = p_filePath.Replace(".jpg", "$.jpg");
