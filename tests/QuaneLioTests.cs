@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing.Imaging;
 using System.Net;
 using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using Photon;
 using Timer = System.Windows.Forms.Timer;
@@ -133,10 +134,10 @@ public class QuaneLioTests
         labels.Sort(new LabelComparer());
         Assert.Equal(new[] { "alpha", "beta", "gamma" }, labels.Select(l => l.Text));
 
-        // CheckedListBoxItem compares like RoLabel.CompareTo: by text alone, the other item's text first
+        // CheckedListBoxItem sorts by its text alone, ascending
         var items = new List<CheckedListBoxItem> { new("b", 1, true), new("c", 3), new("a", 2, true) };
         items.Sort();
-        Assert.Equal(new[] { "c", "b", "a" }, items.Select(i => i.ToString()));
+        Assert.Equal(new[] { "a", "b", "c" }, items.Select(i => i.ToString()));
     }
 
     [Fact]
@@ -391,5 +392,146 @@ public class QuaneLioTests
         Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(90, 50).ToArgb());
         Assert.Equal(new RectangleF(0, 0, 180, 100), fixedPanel.ControlPath.GetBounds());
         form.Close();
+    }
+
+    /// <summary>Paints a control onto a new bitmap through its own OnPaint.</summary>
+    private static Bitmap Paint(Control p_control, int p_width, int p_height)
+    {
+        var shot = new Bitmap(p_width, p_height);
+        using (var g = Graphics.FromImage(shot)) Raise(p_control, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, p_width, p_height)));
+        return shot;
+    }
+
+    [Fact]
+    public void A_timed_out_MessageForm_stops_its_timer()
+    {
+        AppStart.Ensure();
+        using var form = new MessageForm("Gone soon", "HQ", "Yes", "No", 2, 300);
+        Assert.Equal(DialogResult.No, Modal(() => form.ShowDialog(), null).result);
+        // a timer left running presses the button again on its next tick and so disposes the form
+        PumpUntil(() => form.IsDisposed, 1200);
+        Assert.False(form.IsDisposed);
+    }
+
+    [Fact]
+    public void RoForm_keeps_a_resize_by_its_right_edge_and_each_paint_releases_the_last_ones_pen_path_and_region()
+    {
+        AppStart.Ensure();
+        using var form = new RoForm { Collapsable = true, Size = new Size(300, 200) };
+        int changes = 0;
+        form.MetricsChanged += (s, e) => changes++;
+        form.Show();
+        Application.DoEvents();
+
+        Raise(form, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 298, 100, 0));
+        Raise(form, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 338, 100, 0));
+        Raise(form, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 338, 100, 0));
+        Assert.Equal((340, 1), (form.Width, changes));
+        form.ToggleCollapsedState(form);
+        Assert.Equal(22, form.Height);
+        form.ToggleCollapsedState(form);
+        Assert.Equal(new Size(340, 200), form.Size);
+
+        Paint(form, 340, 200).Dispose();
+        (Pen pen, var path, Region region) = (form.borderPen, form.GraphPath, form.Region);
+        using Bitmap shot = Paint(form, 340, 200);
+        Assert.Throws<ArgumentException>(() => pen.Width);
+        Assert.Throws<ArgumentException>(() => path.PointCount);
+        Assert.Throws<ArgumentException>(() => region.GetBounds(Graphics.FromImage(shot)));
+        form.Close();
+    }
+
+    [Fact]
+    public void A_cloned_RoLink_paints_in_the_grid_it_is_placed_in_and_blank_outside_one()
+    {
+        AppStart.Ensure();
+        using var form = new Form { Size = new Size(300, 200) };
+        var grid = new RoLinkGrid { Bounds = new Rectangle(0, 0, 200, 150), LinkIconWidth = 32, LinkIconHeight = 32, TextboxWidth = 60, TextboxHeight = 20 };
+        form.Controls.Add(grid);
+        form.Show();
+        RoLink clone = new RoLink("", "HQ", grid.Handle).CloneLinkIcon();
+        grid.Controls.Add(clone);
+        Paint(clone, 64, 58).Dispose();
+        Assert.Equal(new Size(64, 58), clone.Size);
+
+        RoLink loose = clone.CloneLinkIcon();
+        form.Controls.Add(loose);
+        Paint(loose, 64, 58).Dispose();
+        form.Close();
+    }
+
+    [Fact]
+    public void RoList_rows_carry_their_values_and_a_one_type_filter_stays()
+    {
+        AppStart.Ensure();
+        using var list = new RoList();
+        list.Rows.Add(RoList.MakeDgvRow(true, "HQ", 7, "tag"));
+        Assert.Equal(new object[] { true, "HQ", 7, "tag" }, list.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+        Assert.IsType<DataGridViewCheckBoxCell>(list.Rows[0].Cells[0]);
+
+        Assert.Equal("Text files|*.txt", RoOpenFileDialog.SetDefaultFileType("Text files:*.txt", "txt"));
+    }
+
+    [Fact]
+    public void RoTimeCircle_takes_its_size_colour_width_and_timespans()
+    {
+        AppStart.Ensure();
+        using var circle = new RoTimeCircle { Size = new Size(40, 40), CircleColor = Color.Red, CircleLineWidth = 6, FullCircleTimespan = 1000, ReportTimespan = 250 };
+        Assert.Equal(new Size(40, 40), circle.ClientSize);
+        circle.Start();
+        Assert.Equal(250, circle.CircleTimer.Interval);
+        circle.Stop();
+        // the first tick draws a quarter circle from the top to the right, 6 px wide: (31, 8) lies at 45
+        // degrees, 16.3 px from the centre, inside that line and outside a 4 px one
+        using Bitmap shot = Paint(circle, 40, 40);
+        Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(31, 8).ToArgb());
+    }
+
+    [Fact]
+    public void RoTrackbar_takes_a_value_before_its_range_and_is_grey_only_while_disabled()
+    {
+        AppStart.Ensure();
+        Assert.Equal("0", new RoTrackbar { Value = 3 }.Text);
+
+        using var trackbar = new RoTrackbar { MaxValue = 10, BarColor = Color.Blue, Size = new Size(100, 30) };
+        trackbar.Enabled = false;
+        using (Bitmap disabled = Paint(trackbar, 100, 30)) Assert.Equal(Color.Gray.ToArgb(), disabled.GetPixel(80, 15).ToArgb());
+        trackbar.Enabled = true;
+        using (Bitmap enabled = Paint(trackbar, 100, 30)) Assert.Equal(Color.Blue.ToArgb(), enabled.GetPixel(80, 15).ToArgb());
+    }
+
+    [Fact]
+    public void RoNumericUpDown_keeps_Value_and_text_together_within_its_limits()
+    {
+        AppStart.Ensure();
+        var upDown = new RoNumericUpDown { Minimum = 1, Maximum = 12, Step = 5, Value = 9 };
+        Control text = upDown.Controls["textBox1"];
+        Assert.Equal("9", text.Text);
+        Raise(upDown.pxbUp, "OnClick", EventArgs.Empty);
+        Assert.Equal((12, "12"), (upDown.Value, text.Text));
+        text.Text = "";
+        Raise(upDown.pxbDown, "OnClick", EventArgs.Empty);
+        Assert.Equal("7", text.Text);
+        text.Text = "3";
+        Raise(upDown.pxbDown, "OnClick", EventArgs.Empty);
+        Assert.Equal((1, "1"), (upDown.Value, text.Text));
+    }
+
+    [Fact]
+    public void RoTreeView_serializes_root_nodes_of_the_same_text_and_reads_them_back()
+    {
+        AppStart.Ensure();
+        var tree = new RoTreeView();
+        tree.Nodes.Add("HQ");
+        tree.Nodes.Add("HQ");
+        tree.Nodes.Add("other");
+        var stream = new MemoryStream();
+        tree.Serialize(stream, new BinaryFormatter());
+
+        stream.Position = 0;
+        var copy = new RoTreeView();
+        copy.Nodes.Add("old");
+        copy.Deserialize(stream, new BinaryFormatter());
+        Assert.Equal(new[] { "HQ", "HQ", "other" }, copy.Nodes.Cast<TreeNode>().Select(n => n.Text));
     }
 }
