@@ -231,9 +231,7 @@ namespace QuaneLio
             borderPath.Dispose();
             controlPath = GetGraphPath(0, 0, 0, 0);
             borderPath = GetGraphPath(0, 0, 0, 0);
-            using (Region outline = new Region(controlPath))
-                if (base.Region == null || !base.Region.Equals(outline, e.Graphics))
-                    base.Region = outline.Clone();
+            RoLabel.SetRegion(this, new Region(controlPath), e.Graphics);
             TextStringFormat = GetStringFormat(TextAlign);
             if (Text != string.Empty)
             {

@@ -211,9 +211,7 @@ namespace QuaneLio
             (GraphicsPath path, GraphicsPath borderPath) tuple = getOutline();
             controlGraphPath = tuple.path;
             borderGraphPath = tuple.borderPath;
-            using (Region outline = new Region(controlGraphPath))
-                if (base.Region == null || !base.Region.Equals(outline, e.Graphics))
-                    base.Region = outline.Clone();
+            RoLabel.SetRegion(this, new Region(controlGraphPath), e.Graphics);
 
             if (paintMode == "mouseOver")
             {

@@ -258,7 +258,7 @@ namespace QuaneLio
                         BorderPath = new GraphicsPath();
                         BorderPath.AddRectangle(borderRectangle);
                     }
-                    SetRegion(GraphPath, e.Graphics);
+                    SetRegion(this, new System.Drawing.Region(GraphPath), e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0) 
                     {
@@ -273,7 +273,7 @@ namespace QuaneLio
                     // Radius comes from the height, so CornerRadius has no effect here; fill and
                     // border share one path.
                     GraphPath = GetRoundCapPath(controlRectangle);
-                    SetRegion(GraphPath, e.Graphics);
+                    SetRegion(this, new System.Drawing.Region(GraphPath), e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0)
                     {
@@ -284,7 +284,7 @@ namespace QuaneLio
 
                 case Styles.RoundLeftCap:
                     GraphPath = GetRoundLeftCapPath(controlRectangle);
-                    SetRegion(GraphPath, e.Graphics);
+                    SetRegion(this, new System.Drawing.Region(GraphPath), e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0)
                     {
@@ -295,7 +295,7 @@ namespace QuaneLio
 
                 case Styles.RoundRightCap:
                     GraphPath = GetRoundRightCapPath(controlRectangle);
-                    SetRegion(GraphPath, e.Graphics);
+                    SetRegion(this, new System.Drawing.Region(GraphPath), e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0)
                     {
@@ -313,7 +313,7 @@ namespace QuaneLio
                     GraphPath = GetTopLabelPath(DrawRectangle, CornerRadius);
                     // Open border with no bottom edge, so the tab's foot carries no line.
                     BorderPath = GetTopLabelBorderPath(DrawRectangle, CornerRadius);
-                    SetRegion(RegionPath, e.Graphics);
+                    SetRegion(this, new System.Drawing.Region(RegionPath), e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0)
                     {
@@ -328,7 +328,7 @@ namespace QuaneLio
                     RegionPath = GetTopLabelPathOnFoot(controlRectangle, CornerRadius);
                     DrawRectangle = new Rectangle(new Point(1, 1), new Size(controlRectangle.Width - 2, controlRectangle.Height - 2));
                     GraphPath = GetTopLabelPathOnFoot(DrawRectangle, CornerRadius);
-                    SetRegion(RegionPath, e.Graphics);
+                    SetRegion(this, new System.Drawing.Region(RegionPath), e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0)
                     {
@@ -344,7 +344,7 @@ namespace QuaneLio
                     DrawRectangle = new Rectangle(new Point(1, 1), new Size(controlRectangle.Width - 2, controlRectangle.Height - 2));
                     GraphPath = GetTrapeziumPath(DrawRectangle);
                     BorderPath = GetTrapeziumBorderPath(DrawRectangle);
-                    SetRegion(RegionPath, e.Graphics);
+                    SetRegion(this, new System.Drawing.Region(RegionPath), e.Graphics);
                     e.Graphics.FillPath(backgroundBrush, GraphPath);
                     if (BorderWidth > 0)
                     {
@@ -375,14 +375,15 @@ namespace QuaneLio
         }
 
         /// <summary>
-        /// Clips the window to p_path. Region is replaced only when the outline has changed, because
-        /// a new Region repaints the control and a paint would then start the next one.
+        /// Clips p_control's window to p_outline. Region is replaced only when the outline has changed,
+        /// because a new Region repaints the control and a paint would then start the next one.
         /// </summary>
-        void SetRegion(GraphicsPath p_path, Graphics p_graphics)
+        internal static void SetRegion(Control p_control, Region p_outline, Graphics p_graphics)
         {
-            using (Region outline = new Region(p_path))
-                if (Region == null || !Region.Equals(outline, p_graphics))
-                    Region = outline.Clone();
+            if (p_control.Region == null || !p_control.Region.Equals(p_outline, p_graphics))
+                p_control.Region = p_outline;
+            else
+                p_outline.Dispose();
         }
 
         /// <summary>

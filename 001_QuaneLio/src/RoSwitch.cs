@@ -219,9 +219,7 @@ namespace QuaneLio
                         lampRectangle = new Rectangle(irisRectangle.X + IrisWidth, irisRectangle.Y + IrisWidth, irisRectangle.Width - 2 * IrisWidth, irisRectangle.Height - 2 * IrisWidth);
 
                         regionPath = GetRoundCapPath(regionRectangle);
-                        using (Region outline = new Region(regionPath))
-                            if (Region == null || !Region.Equals(outline, e.Graphics))
-                                Region = outline.Clone();
+                        RoLabel.SetRegion(this, new Region(regionPath), e.Graphics);
                         backColorBrush = new SolidBrush(useBackColor);
                         e.Graphics.FillPath(backColorBrush, regionPath);
 
@@ -300,9 +298,7 @@ namespace QuaneLio
 
                         lampRectangle = new Rectangle(irisRectangle.X + IrisWidth, irisRectangle.Y + IrisWidth, irisRectangle.Width - 2 * IrisWidth, irisRectangle.Height - 2 * IrisWidth);
 
-                        using (Region outline = new Region(regionRectangle))
-                            if (Region == null || !Region.Equals(outline, e.Graphics))
-                                Region = outline.Clone();
+                        RoLabel.SetRegion(this, new Region(regionRectangle), e.Graphics);
                         backColorBrush = new SolidBrush(useBackColor);
                         e.Graphics.FillRectangle(backColorBrush, regionRectangle);
 
