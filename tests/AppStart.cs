@@ -32,6 +32,14 @@ public static class AppStart
         typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
     }
 
+    /// <summary>Closes, from a timer, the message boxes (MessageForm) that a call leaves waiting.</summary>
+    public static System.Windows.Forms.Timer CloseMessages(int p_interval = 3000)
+    {
+        var timer = new System.Windows.Forms.Timer { Interval = p_interval, Enabled = true };
+        timer.Tick += (s, e) => Application.OpenForms.OfType<MessageForm>().ToList().ForEach(f => { f.KeepAlive = false; f.Close(); });
+        return timer;
+    }
+
     /// <summary>Closes the forms a test leaves open, so that nothing waits on a modal dialog.</summary>
     public static void CloseOpenForms()
     {

@@ -109,6 +109,10 @@ public class BasketMenuTests
         }
     }
 
+    /// <summary>The tree's node texts, each node's children in brackets after it.</summary>
+    private static string Texts(TreeNodeCollection p_nodes) =>
+        string.Join(",", p_nodes.Cast<TreeNode>().Select(n => n.Text + (n.Nodes.Count > 0 ? "(" + Texts(n.Nodes) + ")" : "")));
+
     [Fact]
     public void A_serialized_tree_deserializes_with_its_node_texts()
     {
@@ -122,8 +126,6 @@ public class BasketMenuTests
         TreeViewXmlTools.SerializeTreeView(tree, file);
         TreeView read = TreeViewXmlTools.DeserializeTreeView(file);
 
-        static string Texts(TreeNodeCollection p_nodes) =>
-            string.Join(",", p_nodes.Cast<TreeNode>().Select(n => n.Text + (n.Nodes.Count > 0 ? "(" + Texts(n.Nodes) + ")" : "")));
         Assert.Equal("Links(Web,Programs(Tools)),Tags(Café)", Texts(read.Nodes));
         File.Delete(file);
     }
@@ -142,8 +144,6 @@ public class BasketMenuTests
         TreeViewXmlTools.exportToXml(tree, file);
         using var closer = new System.Windows.Forms.Timer { Interval = 3000, Enabled = true };   // a fault's message box
         closer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
-        static string Texts(TreeNodeCollection p_nodes) =>
-            string.Join(",", p_nodes.Cast<TreeNode>().Select(n => n.Text + (n.Nodes.Count > 0 ? "(" + Texts(n.Nodes) + ")" : "")));
         Assert.Equal("My links(Web & co(<b>),Tools(Sub(x)))", Texts(TreeViewXmlTools.populateTreeview(file).Nodes));
 
         TreeView read = TreeViewXmlTools.populateTreeview(other);

@@ -136,9 +136,7 @@ public class RibbonTests
             cn.Open();
             new System.Data.SQLite.SQLiteCommand("UPDATE ribbonSettings SET maxLinks = NULL WHERE ribbonLinkStyle = 2;", cn).ExecuteNonQuery();
         }
-        using var closer = new System.Windows.Forms.Timer { Interval = 200 };      // the read's error message is modal
-        closer.Tick += (s, e) => { foreach (MessageForm m in Application.OpenForms.OfType<MessageForm>().ToList()) { m.KeepAlive = false; m.Close(); } };
-        closer.Start();
+        using var closer = AppStart.CloseMessages(200);      // the read's error message is modal
 
         Assert.False(RibbonSettings.ReadRibbonSettingsFromDb(2));
         Assert.Equal(webMax, RibbonSettings.RibbonSettingsWebPages.MaxLinksInRibbon);

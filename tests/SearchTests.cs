@@ -45,14 +45,6 @@ public class SearchTests
         return p_done();
     }
 
-    /// <summary>Closes, from a timer, a message box that a fault would leave waiting</summary>
-    private static System.Windows.Forms.Timer CloseMessages()
-    {
-        var timer = new System.Windows.Forms.Timer { Interval = 3000, Enabled = true };
-        timer.Tick += (s, e) => Application.OpenForms.OfType<MessageForm>().ToList().ForEach(f => { f.KeepAlive = false; f.Close(); });
-        return timer;
-    }
-
     /// <summary>The text of the Note on screen</summary>
     private static string NoteText()
     {
@@ -68,7 +60,7 @@ public class SearchTests
         string script = WriteScript(Path.Combine(folder, "write.cmd"), "echo opened > \"$1\"");
         Link link = AddLink(1, "Script " + Guid.NewGuid().ToString("N"), script + " " + output, "");
         SearchForm form = OpenForm();
-        using var closer = CloseMessages();
+        using var closer = AppStart.CloseMessages();
 
         int before = ManageLinks.ReadLinkFromDb(link.LinkId).OpenCount;
         Assert.Equal(1, form.OpenLinks([link]));
@@ -87,7 +79,7 @@ public class SearchTests
         string document = WriteScript(Path.Combine(folder, "notes.sh"), "echo opened > \"$(dirname \"$0\")/opened.txt\"");
         Link link = AddLink(3, "Notes " + Guid.NewGuid().ToString("N"), "", document);
         SearchForm form = OpenForm();
-        using var closer = CloseMessages();
+        using var closer = AppStart.CloseMessages();
 
         Assert.Equal(1, form.OpenLinks([link]));
         Assert.True(WaitFor(() => File.Exists(Path.Combine(folder, "opened.txt"))));

@@ -43,8 +43,6 @@ public class StartTests
         string oldDb = Path.Combine(Path.GetTempPath(), "old-" + Guid.NewGuid().ToString("N") + ".db");
         SQLiteConnection main = DbManage.cnMainConnection;
         DbManage.cnMainConnection = new SQLiteConnection("Data Source=" + oldDb + ";Version=3;");
-        using var closer = new System.Windows.Forms.Timer { Interval = 200 };      // the upgrade's error messages are modal
-        closer.Tick += (s, e) => { foreach (MessageForm m in Application.OpenForms.OfType<MessageForm>().ToList()) { m.KeepAlive = false; m.Close(); } };
         try
         {
             // an older database whose browsers table has no filePath yet: SQLite cannot add that UNIQUE column
@@ -53,7 +51,7 @@ public class StartTests
                 "INSERT INTO settings (userId) VALUES (0); CREATE TABLE browsers (browserId INTEGER PRIMARY KEY AUTOINCREMENT, browserName VARCHAR NOT NULL DEFAULT '');",
                 DbManage.cnMainConnection).ExecuteNonQuery();
             DbManage.CloseMainConnection(true, "test");
-            closer.Start();
+            using var closer = AppStart.CloseMessages(200);      // the upgrade's error messages are modal
 
             Assert.False(DbStructure.UpdateDbStructure("2099-01-01 00:00:00"));
             Assert.Equal("2000-01-01 00:00:00", DbStructure.GetOldAppBuild());
