@@ -37,8 +37,8 @@ namespace QuaneLio {
 			if (p_grayScale) {
 				// The strip starts at three quarters of the height, e.g. y = 30 for height 40, and
 				// the part of the rectangle past the bottom edge is clipped.
-				LinearGradientBrush linearGradientBrush2 = new LinearGradientBrush(new Rectangle(0, checked(p_height * 3) / 4, p_width, p_height), Color.Black, Color.White, 0f);
-				graphics.FillRectangle(linearGradientBrush2, new Rectangle(0, checked(p_height * 3) / 4, p_width, p_height));
+				LinearGradientBrush grayScaleBrush = new LinearGradientBrush(new Rectangle(0, p_height * 3 / 4, p_width, p_height), Color.Black, Color.White, 0f);
+				graphics.FillRectangle(grayScaleBrush, new Rectangle(0, p_height * 3 / 4, p_width, p_height));
 			}
 			return bitmap;
 		}

@@ -248,31 +248,31 @@ namespace QuaneLio
                 switch (TextImageRelation)
                 {
                     case TextImageRelation.Overlay:
-                        TextRectangle = new Rectangle(checked(TextOffset.X + BorderWidth), checked(TextOffset.Y + BorderWidth), checked(base.Width - 2 * BorderWidth), checked(base.Height - 2 * BorderWidth));
-                        ImageRectangle = new Rectangle(checked(BorderWidth + ImageOffset.X), checked(BorderWidth + ImageOffset.Y), checked(base.Width - ImageOffset.X - 2 * BorderWidth), checked(base.Height - ImageOffset.Y - 2 * BorderWidth));
+                        TextRectangle = new Rectangle(TextOffset.X + BorderWidth, TextOffset.Y + BorderWidth, base.Width - 2 * BorderWidth, base.Height - 2 * BorderWidth);
+                        ImageRectangle = new Rectangle(BorderWidth + ImageOffset.X, BorderWidth + ImageOffset.Y, base.Width - ImageOffset.X - 2 * BorderWidth, base.Height - ImageOffset.Y - 2 * BorderWidth);
                         break;
                     case TextImageRelation.ImageAboveText:
-                        TextRectangle = new Rectangle(checked(TextOffset.X + BorderWidth), checked(TextOffset.Y + base.Height - TextSize.Height - BorderWidth), checked(base.Width - 2 * BorderWidth), checked(TextSize.Height));
-                        ImageRectangle = new Rectangle(checked(ImageOffset.X + BorderWidth), checked(ImageOffset.Y + BorderWidth), checked(base.Width - ImageOffset.X - 2 * BorderWidth), checked(base.Height - ImageOffset.Y - TextRectangle.Height - 2 * BorderWidth));
+                        TextRectangle = new Rectangle(TextOffset.X + BorderWidth, TextOffset.Y + base.Height - TextSize.Height - BorderWidth, base.Width - 2 * BorderWidth, TextSize.Height);
+                        ImageRectangle = new Rectangle(ImageOffset.X + BorderWidth, ImageOffset.Y + BorderWidth, base.Width - ImageOffset.X - 2 * BorderWidth, base.Height - ImageOffset.Y - TextRectangle.Height - 2 * BorderWidth);
                         break;
                     case TextImageRelation.TextAboveImage:
-                        TextRectangle = new Rectangle(checked(TextOffset.X + BorderWidth), checked(TextOffset.Y + BorderWidth), checked(base.Width - 2 * BorderWidth), checked(TextSize.Height));
-                        ImageRectangle = new Rectangle(checked(ImageOffset.X + BorderWidth), checked(ImageOffset.Y + BorderWidth + TextRectangle.Height), checked(base.Width - ImageOffset.X - 2 * BorderWidth), checked(base.Height - ImageOffset.Y - TextRectangle.Height - BorderWidth));
+                        TextRectangle = new Rectangle(TextOffset.X + BorderWidth, TextOffset.Y + BorderWidth, base.Width - 2 * BorderWidth, TextSize.Height);
+                        ImageRectangle = new Rectangle(ImageOffset.X + BorderWidth, ImageOffset.Y + BorderWidth + TextRectangle.Height, base.Width - ImageOffset.X - 2 * BorderWidth, base.Height - ImageOffset.Y - TextRectangle.Height - BorderWidth);
                         break;
                     case TextImageRelation.ImageBeforeText:
-                        TextRectangle = new Rectangle(checked(TextOffset.X + base.Width - TextSize.Width - BorderWidth), checked(TextOffset.Y + BorderWidth), checked(TextSize.Width), checked(base.Height - 2 * BorderWidth));
-                        ImageRectangle = new Rectangle(checked(ImageOffset.X + BorderWidth), checked(ImageOffset.Y + BorderWidth), checked(base.Width - ImageOffset.X - TextRectangle.Width - 2 * BorderWidth), checked(base.Height - ImageOffset.Y - 2 * BorderWidth));
+                        TextRectangle = new Rectangle(TextOffset.X + base.Width - TextSize.Width - BorderWidth, TextOffset.Y + BorderWidth, TextSize.Width, base.Height - 2 * BorderWidth);
+                        ImageRectangle = new Rectangle(ImageOffset.X + BorderWidth, ImageOffset.Y + BorderWidth, base.Width - ImageOffset.X - TextRectangle.Width - 2 * BorderWidth, base.Height - ImageOffset.Y - 2 * BorderWidth);
                         break;
                     case TextImageRelation.TextBeforeImage:
-                        TextRectangle = new Rectangle(checked(TextOffset.X + BorderWidth), checked(TextOffset.Y + BorderWidth), checked(TextSize.Width), checked(base.Height - 2 * BorderWidth));
-                        ImageRectangle = new Rectangle(checked(TextRectangle.Width + ImageOffset.X + BorderWidth), BorderWidth, checked(base.Width - ImageOffset.X - TextRectangle.Width - 2 * BorderWidth), checked(base.Height - ImageOffset.Y - 2 * BorderWidth));
+                        TextRectangle = new Rectangle(TextOffset.X + BorderWidth, TextOffset.Y + BorderWidth, TextSize.Width, base.Height - 2 * BorderWidth);
+                        ImageRectangle = new Rectangle(TextRectangle.Width + ImageOffset.X + BorderWidth, BorderWidth, base.Width - ImageOffset.X - TextRectangle.Width - 2 * BorderWidth, base.Height - ImageOffset.Y - 2 * BorderWidth);
                         break;
                 }
             }
 
             else
             {
-                TextRectangle = new Rectangle(checked(TextOffset.X + BorderWidth), checked(TextOffset.Y + BorderWidth), checked(base.Width - 2 * BorderWidth), checked(base.Height - 2 * BorderWidth));
+                TextRectangle = new Rectangle(TextOffset.X + BorderWidth, TextOffset.Y + BorderWidth, base.Width - 2 * BorderWidth, base.Height - 2 * BorderWidth);
                 ImageRectangle = TextRectangle;
             }
 
@@ -409,7 +409,7 @@ namespace QuaneLio
         private GraphicsPath GetGraphPath(int p_insetLeft, int p_insetTop, int p_insetRight, int p_insetBottom)
         {
             GraphicsPath graphicsPath = new GraphicsPath();
-            Rectangle p_rect = new Rectangle(checked(base.ClientRectangle.X + p_insetLeft), checked(base.ClientRectangle.Y + p_insetTop), checked(base.ClientRectangle.Width - p_insetLeft - p_insetRight), checked(base.ClientRectangle.Height - p_insetTop - p_insetBottom));
+            Rectangle p_rect = new Rectangle(base.ClientRectangle.X + p_insetLeft, base.ClientRectangle.Y + p_insetTop, base.ClientRectangle.Width - p_insetLeft - p_insetRight, base.ClientRectangle.Height - p_insetTop - p_insetBottom);
             if (base.Height == 0)
             {
                 base.Height = 20;
@@ -460,16 +460,15 @@ namespace QuaneLio
                     be.Graphics.DrawImageUnscaled(this.BackgroundImage, new Point(ImageRectangle.X, ImageRectangle.Y));
                     break;
                 case ImageLayout.Center:
-                    int x2 = checked(ImageRectangle.X + ImageRectangle.Width / 2 - this.BackgroundImage.Width / 2);
-                    int y2 = checked(ImageRectangle.Y + ImageRectangle.Height / 2 - this.BackgroundImage.Height / 2);
+                    int x2 = ImageRectangle.X + ImageRectangle.Width / 2 - this.BackgroundImage.Width / 2;
+                    int y2 = ImageRectangle.Y + ImageRectangle.Height / 2 - this.BackgroundImage.Height / 2;
                     be.Graphics.DrawImage(this.BackgroundImage, new Point(x2, y2));
                     break;
                 case ImageLayout.Zoom:
-                    Bitmap image = new Bitmap(this.BackgroundImage, checked(new Size((int)(this.BackgroundImage.Width * (BackImageScale / 100f)), (int)(this.BackgroundImage.Height * (BackImageScale / 100f)))));
-                    int x3 = checked(ImageRectangle.X + ImageRectangle.Width / 2 - image.Width / 2);
-                    int y3 = checked(ImageRectangle.Y + ImageRectangle.Height / 2 - image.Height / 2);
-                    Point point = new Point(x3, y3);
-                    be.Graphics.DrawImage(image, point);
+                    Bitmap image = new Bitmap(this.BackgroundImage, new Size((int)(this.BackgroundImage.Width * (BackImageScale / 100f)), (int)(this.BackgroundImage.Height * (BackImageScale / 100f))));
+                    int x3 = ImageRectangle.X + ImageRectangle.Width / 2 - image.Width / 2;
+                    int y3 = ImageRectangle.Y + ImageRectangle.Height / 2 - image.Height / 2;
+                    be.Graphics.DrawImage(image, new Point(x3, y3));
                     image.Dispose();
                     break;
                 case ImageLayout.Stretch:
@@ -500,77 +499,53 @@ namespace QuaneLio
         private GraphicsPath GetRoundedCornersPath(Rectangle Rect, int radius)
         {
             GraphicsPath graphicsPath = new GraphicsPath();
-            checked
-            {
-                graphicsPath.AddArc(Rect.X, Rect.Y, 2 * radius, 2 * radius, 180f, 90f);
-            }
-            checked
-            {
-                graphicsPath.AddLine(Rect.X + radius, Rect.Y, Rect.Width - radius, Rect.Y);
-            }
-            checked
-            {
-                graphicsPath.AddArc(Rect.X + Rect.Width - 2 * radius, Rect.Y, 2 * radius, 2 * radius, 270f, 90f);
-            }
-            checked
-            {
-                graphicsPath.AddLine(Rect.X + Rect.Width, Rect.Y + radius, Rect.X + Rect.Width, Rect.Y + Rect.Height - radius);
-            }
-            checked
-            {
-                graphicsPath.AddArc(Rect.X + Rect.Width - 2 * radius, Rect.Y + Rect.Height - 2 * radius, 2 * radius, 2 * radius, 0f, 90f);
-            }
-            checked
-            {
-                graphicsPath.AddLine(Rect.X + Rect.Width - radius, Rect.Y + Rect.Height, Rect.X + radius, Rect.Y + Rect.Height);
-            }
-            checked
-            {
-                graphicsPath.AddArc(Rect.X, Rect.Y + Rect.Height - 2 * radius, 2 * radius, 2 * radius, 90f, 90f);
-            }
-            checked
-            {
-                graphicsPath.AddLine(Rect.X, Rect.Y + Rect.Height - radius, Rect.X, Rect.Y + radius);
-            }
+            graphicsPath.AddArc(Rect.X, Rect.Y, 2 * radius, 2 * radius, 180f, 90f);
+            graphicsPath.AddLine(Rect.X + radius, Rect.Y, Rect.Width - radius, Rect.Y);
+            graphicsPath.AddArc(Rect.X + Rect.Width - 2 * radius, Rect.Y, 2 * radius, 2 * radius, 270f, 90f);
+            graphicsPath.AddLine(Rect.X + Rect.Width, Rect.Y + radius, Rect.X + Rect.Width, Rect.Y + Rect.Height - radius);
+            graphicsPath.AddArc(Rect.X + Rect.Width - 2 * radius, Rect.Y + Rect.Height - 2 * radius, 2 * radius, 2 * radius, 0f, 90f);
+            graphicsPath.AddLine(Rect.X + Rect.Width - radius, Rect.Y + Rect.Height, Rect.X + radius, Rect.Y + Rect.Height);
+            graphicsPath.AddArc(Rect.X, Rect.Y + Rect.Height - 2 * radius, 2 * radius, 2 * radius, 90f, 90f);
+            graphicsPath.AddLine(Rect.X, Rect.Y + Rect.Height - radius, Rect.X, Rect.Y + radius);
             graphicsPath.CloseFigure();
             return graphicsPath;
         }
 
         private GraphicsPath GetRoundCapsPath(RectangleF p_rect)
         {
-            float num = p_rect.Height / 2f;
+            float cornerRadius = p_rect.Height / 2f;
             GraphicsPath graphicsPath = new GraphicsPath();
-            RectangleF p_rect2 = new RectangleF(p_rect.X, p_rect.Y, p_rect.Height, p_rect.Height);
-            RectangleF p_rect3 = new RectangleF(p_rect.X + p_rect.Width - num * 2f, p_rect.Y, p_rect.Height, p_rect.Height);
-            graphicsPath.AddArc(p_rect2, 90f, 180f);
-            graphicsPath.AddLine(p_rect.X + num, p_rect.Y, p_rect.X + p_rect.Width - num, p_rect.Y);
-            graphicsPath.AddArc(p_rect3, 270f, 180f);
-            graphicsPath.AddLine(p_rect.X + p_rect.Width - num, p_rect.Y + p_rect.Height, p_rect.X + num, p_rect.Y + p_rect.Height);
+            RectangleF p_arcRectLeft = new RectangleF(p_rect.X, p_rect.Y, p_rect.Height, p_rect.Height);
+            RectangleF p_arcRectRight = new RectangleF(p_rect.X + p_rect.Width - cornerRadius * 2f, p_rect.Y, p_rect.Height, p_rect.Height);
+            graphicsPath.AddArc(p_arcRectLeft, 90f, 180f);
+            graphicsPath.AddLine(p_rect.X + cornerRadius, p_rect.Y, p_rect.X + p_rect.Width - cornerRadius, p_rect.Y);
+            graphicsPath.AddArc(p_arcRectRight, 270f, 180f);
+            graphicsPath.AddLine(p_rect.X + p_rect.Width - cornerRadius, p_rect.Y + p_rect.Height, p_rect.X + cornerRadius, p_rect.Y + p_rect.Height);
             graphicsPath.CloseFigure();
             return graphicsPath;
         }
 
         private GraphicsPath GetRoundLeftCapPath(RectangleF p_rect)
         {
-            float num = p_rect.Height / 2f;
+            float cornerRadius = p_rect.Height / 2f;
             GraphicsPath graphicsPath = new GraphicsPath();
-            RectangleF p_rect2 = new RectangleF(p_rect.X, p_rect.Y, p_rect.Height, p_rect.Height);
-            graphicsPath.AddArc(p_rect2, 90f, 180f);
-            graphicsPath.AddLine(p_rect.X + num, p_rect.Y, p_rect.X + p_rect.Width, p_rect.Y);
+            RectangleF p_arcRectLeft = new RectangleF(p_rect.X, p_rect.Y, p_rect.Height, p_rect.Height);
+            graphicsPath.AddArc(p_arcRectLeft, 90f, 180f);
+            graphicsPath.AddLine(p_rect.X + cornerRadius, p_rect.Y, p_rect.X + p_rect.Width, p_rect.Y);
             graphicsPath.AddLine(p_rect.X + p_rect.Width, p_rect.Y, p_rect.X + p_rect.Width, p_rect.Y + p_rect.Height);
-            graphicsPath.AddLine(p_rect.X + p_rect.Width, p_rect.Y + p_rect.Height, p_rect.X + num, p_rect.Y + p_rect.Height);
+            graphicsPath.AddLine(p_rect.X + p_rect.Width, p_rect.Y + p_rect.Height, p_rect.X + cornerRadius, p_rect.Y + p_rect.Height);
             graphicsPath.CloseFigure();
             return graphicsPath;
         }
 
         private GraphicsPath GetRoundRightCapPath(RectangleF p_rect)
         {
-            float num = p_rect.Height / 2f;
+            float cornerRadius = p_rect.Height / 2f;
             GraphicsPath graphicsPath = new GraphicsPath();
-            RectangleF p_rect2 = new RectangleF(p_rect.X + p_rect.Width - 2f * num, p_rect.Y, p_rect.Height, p_rect.Height);
+            RectangleF p_arcRectRight = new RectangleF(p_rect.X + p_rect.Width - 2f * cornerRadius, p_rect.Y, p_rect.Height, p_rect.Height);
             graphicsPath.AddLine(p_rect.X, p_rect.Y + p_rect.Height, p_rect.X, p_rect.Y);
-            graphicsPath.AddLine(p_rect.X, p_rect.Y, p_rect.X + p_rect.Width - num, p_rect.Y);
-            graphicsPath.AddArc(p_rect2, 270f, 180f);
+            graphicsPath.AddLine(p_rect.X, p_rect.Y, p_rect.X + p_rect.Width - cornerRadius, p_rect.Y);
+            graphicsPath.AddArc(p_arcRectRight, 270f, 180f);
             graphicsPath.AddLine(p_rect.X + p_rect.Width, p_rect.Y + p_rect.Height, p_rect.X, p_rect.Y + p_rect.Height);
             graphicsPath.CloseFigure();
             return graphicsPath;

@@ -339,29 +339,27 @@ namespace QuaneLio
         {
             if (p_bitmap == null || p_bitmap.Width < 10)
                 return;
-            Bitmap bmp = (Bitmap)p_bitmap;
             switch (BackgroundImageLayout)
             {
                 case ImageLayout.None:
-                    be.Graphics.DrawImageUnscaled(bmp, new Point((int)p_rectangle.X, (int)p_rectangle.Y));
+                    be.Graphics.DrawImageUnscaled(p_bitmap, new Point((int)p_rectangle.X, (int)p_rectangle.Y));
                     break;
                 case ImageLayout.Center:
-                    int x2 = (int)p_rectangle.X + (int)(p_rectangle.Width / 2.0) - bmp.Width / 2;
-                    int y2 = (int)p_rectangle.Y + (int)(p_rectangle.Height / 2.0) - bmp.Height / 2;
-                    be.Graphics.DrawImage(bmp, new Point(x2, y2));
+                    int x2 = (int)p_rectangle.X + (int)(p_rectangle.Width / 2.0) - p_bitmap.Width / 2;
+                    int y2 = (int)p_rectangle.Y + (int)(p_rectangle.Height / 2.0) - p_bitmap.Height / 2;
+                    be.Graphics.DrawImage(p_bitmap, new Point(x2, y2));
                     break;
                 case ImageLayout.Zoom:
-                    float p_scale2 = Math.Min(p_rectangle.Width / (float)bmp.Width, p_rectangle.Height / (float)bmp.Height);
-                    p_scale2 = p_scale2 * p_scale / 100f;
-                    Bitmap bmp2 = new Bitmap(bmp, new Size((int)(bmp.Width * p_scale2), (int)(bmp.Height * p_scale2)));
-                    int x3 = (int)p_rectangle.X + (int)p_rectangle.Width / 2 - bmp2.Width / 2;
-                    int y3 = (int)p_rectangle.Y + (int)p_rectangle.Height / 2 - bmp2.Height / 2;
-                    Point loc = new Point(x3, y3);
-                    be.Graphics.DrawImage(bmp2, loc);
-                    bmp2.Dispose();
+                    float zoomFactor = Math.Min(p_rectangle.Width / p_bitmap.Width, p_rectangle.Height / p_bitmap.Height);
+                    zoomFactor = zoomFactor * p_scale / 100f;
+                    Bitmap zoomedBitmap = new Bitmap(p_bitmap, new Size((int)(p_bitmap.Width * zoomFactor), (int)(p_bitmap.Height * zoomFactor)));
+                    int x3 = (int)p_rectangle.X + (int)p_rectangle.Width / 2 - zoomedBitmap.Width / 2;
+                    int y3 = (int)p_rectangle.Y + (int)p_rectangle.Height / 2 - zoomedBitmap.Height / 2;
+                    be.Graphics.DrawImage(zoomedBitmap, new Point(x3, y3));
+                    zoomedBitmap.Dispose();
                     break;
                 case ImageLayout.Stretch:
-                    be.Graphics.DrawImage(bmp, p_rectangle);
+                    be.Graphics.DrawImage(p_bitmap, p_rectangle);
                     break;
             }
         }

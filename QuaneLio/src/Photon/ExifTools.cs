@@ -107,24 +107,24 @@ public class ExifTools {
 		// stored as 2664/100 = 26.64 seconds; the checked casts throw on NaN or out-of-range
 		// input.
 		int degrees = checked((int)Math.Floor(value));
-		value = (value - (double)degrees) * 60.0;
+		value = (value - degrees) * 60.0;
 		int minutes = checked((int)Math.Floor(value));
-		value = (value - (double)minutes) * 60.0 * 100.0;
+		value = (value - minutes) * 60.0 * 100.0;
 		int seconds = checked((int)Math.Round(value));
 		// Three 8-byte rationals, degrees/1, minutes/1 and seconds/100, with each int in platform
 		// byte order.
 		byte[] rationalTriplet = new byte[24];
 		int index = 0;
 		Array.Copy(BitConverter.GetBytes(degrees), 0, rationalTriplet, index, 4);
-		index = checked(index + 4);
+		index += 4;
 		Array.Copy(BitConverter.GetBytes(1), 0, rationalTriplet, index, 4);
-		index = checked(index + 4);
+		index += 4;
 		Array.Copy(BitConverter.GetBytes(minutes), 0, rationalTriplet, index, 4);
-		index = checked(index + 4);
+		index += 4;
 		Array.Copy(BitConverter.GetBytes(1), 0, rationalTriplet, index, 4);
-		index = checked(index + 4);
+		index += 4;
 		Array.Copy(BitConverter.GetBytes(seconds), 0, rationalTriplet, index, 4);
-		index = checked(index + 4);
+		index += 4;
 		Array.Copy(BitConverter.GetBytes(100), 0, rationalTriplet, index, 4);
 		return rationalTriplet;
 	}
