@@ -552,9 +552,9 @@ namespace EldaVia
         {
             string txt = "";
             bool modified = false;
-            string p_filePath = Program.DatabaseFile;
+            string dbFilePath = Program.DatabaseFile;
 
-            long lenBeforeVacuum = General.fileSize(p_filePath);
+            long lenBeforeVacuum = General.fileSize(dbFilePath);
             long lenAfterVacuum = 0;
 
             try
@@ -565,7 +565,7 @@ namespace EldaVia
                 command.ExecuteNonQuery();
                 command.Dispose();
 
-                lenAfterVacuum = General.fileSize(p_filePath);
+                lenAfterVacuum = General.fileSize(dbFilePath);
 
                 if (lenAfterVacuum != lenBeforeVacuum)
                 {

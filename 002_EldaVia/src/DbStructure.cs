@@ -5,7 +5,7 @@ namespace EldaVia
 {
     class DbStructure
     {
-        internal static bool UpdateDbStructure(string p_newApBuild)
+        internal static bool UpdateDbStructure(string p_newAppBuild)
         {
 
             bool success = false;
@@ -24,7 +24,7 @@ namespace EldaVia
                 // Vacuum database
                 DbManage.VacuumDb(false);
 
-                success = columnsAdded && DbManage.UpdateSettingValue("currentBuild", p_newApBuild, 0);
+                success = columnsAdded && DbManage.UpdateSettingValue("currentBuild", p_newAppBuild, 0);
 
             }
             catch (Exception ex)

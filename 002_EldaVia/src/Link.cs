@@ -60,7 +60,7 @@ namespace EldaVia
         }
 
         public Link(int p_linkId, string p_title, string p_description, string p_targetPath, string p_arguments, Bitmap? p_icon,
-            int p_browserId, int p_ocenCount, string p_lastOpened, string p_lastEdited, string p_addDateTime, string p_textIconProps,
+            int p_browserId, int p_openCount, string p_lastOpened, string p_lastEdited, string p_addDateTime, string p_textIconProps,
             bool p_favourite, bool p_runAsAdmin, bool p_needsInternet, int p_addToToolbar)
         {
             LinkId = p_linkId;
@@ -71,7 +71,7 @@ namespace EldaVia
             LinkIcon = p_icon;
             Description = p_description;
             BrowserId = p_browserId;
-            OpenCount = p_ocenCount;
+            OpenCount = p_openCount;
             LastOpened = p_lastOpened;
             LastEdited = p_lastEdited;
             AddDateTime = p_addDateTime;

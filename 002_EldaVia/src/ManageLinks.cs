@@ -1612,38 +1612,38 @@ namespace EldaVia
 				tw.WriteLine("<DL><p>");
 				tw.WriteLine("<DT><H3 ADD_DATE=\"0\" LAST_MODIFIED=\"0\" PERSONAL_TOOLBAR_FOLDER=\"true\">Bookmarks</H3>");
 				tw.WriteLine("<DL><p>");
-				foreach (var _var in _tagLinkzList)
+				foreach (var _entry in _tagLinkzList)
 				{
-					if (_var.tag != _oldTag)
+					if (_entry.tag != _oldTag)
 					{
-						_oldTag = _var.tag;
+						_oldTag = _entry.tag;
 						if (_dl)
 						{
 							tw.WriteLine("</DL><p>");
 						}
-						tw.WriteLine("<DT><H3 ADD_DATE = \"0\" LAST_MODIFIED = \"0\" > " + _var.tag + " </H3>\n");
+						tw.WriteLine("<DT><H3 ADD_DATE = \"0\" LAST_MODIFIED = \"0\" > " + _entry.tag + " </H3>\n");
 						tw.WriteLine("<DL><p>");
 						_dl = true;
 					}
 
 					tw.Write("<DT><A HREF=\"");
-					tw.Write(_var.targetPath + "\"");
-					if (!String.IsNullOrEmpty(_var.desc))
+					tw.Write(_entry.targetPath + "\"");
+					if (!String.IsNullOrEmpty(_entry.desc))
 					{
-						tw.Write(" DESCRIPTION=\"" + _var.desc + "\"");
+						tw.Write(" DESCRIPTION=\"" + _entry.desc + "\"");
 					}
 					tw.Write(" ADD_DATE=\"0\"");
-					if (_var.icon != null)
+					if (_entry.icon != null)
 					{
-						if (_var.icon.GetType() == typeof(Bitmap))
+						if (_entry.icon.GetType() == typeof(Bitmap))
 						{
 							tw.Write(" ICON=\"data:image/png;base64,");
-							tw.Write(BitmapTools.MakeBase64StringFromBitmap(_var.icon, ImageFormat.Png));
+							tw.Write(BitmapTools.MakeBase64StringFromBitmap(_entry.icon, ImageFormat.Png));
 							tw.Write("\"");
 						}
 					}
 					tw.Write(">");
-					tw.Write(_var.title);
+					tw.Write(_entry.title);
 					tw.Write("</A>");
 					tw.WriteLine("");
 				}

@@ -25,9 +25,9 @@ internal static class ManageWebBrowsers
         try
         {
             if (DbManage.cnMainConnection.State != ConnectionState.Open) { DbManage.cnMainConnection.Open(); }
-            using (SQLiteCommand cmd1 = cmd)
+            using (cmd)
             {
-                SQLiteDataReader dr = cmd1.ExecuteReader();
+                SQLiteDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
                     row = new()
@@ -145,14 +145,14 @@ internal static class ManageWebBrowsers
     {
         bool result = false;
         string query = "DELETE FROM browsers WHERE browserId = " + p_id.ToString() + ";";
-        string query1 = "UPDATE linkz SET browserId = 0 WHERE browserId = " + p_id.ToString() + ";";
+        string unlinkQuery = "UPDATE linkz SET browserId = 0 WHERE browserId = " + p_id.ToString() + ";";
         SQLiteCommand cmd = new(DbManage.cnMainConnection);
         cmd.CommandText = query;
         try
         {
             if (DbManage.cnMainConnection.State != ConnectionState.Open) { DbManage.cnMainConnection.Open(); }
             cmd.ExecuteNonQuery();
-            cmd.CommandText = query1;
+            cmd.CommandText = unlinkQuery;
             cmd.ExecuteNonQuery();
             result = true;
         }
@@ -167,9 +167,9 @@ internal static class ManageWebBrowsers
     internal static bool EditWebBrowserName(int p_id, string p_newName)
     {
         bool result = false;
-        string query2 = "UPDATE browsers SET browserName = @browserName WHERE browserId = " + p_id.ToString() + ";";
+        string query = "UPDATE browsers SET browserName = @browserName WHERE browserId = " + p_id.ToString() + ";";
         SQLiteCommand cmd = new(DbManage.cnMainConnection);
-        cmd.CommandText = query2;
+        cmd.CommandText = query;
         cmd.Parameters.AddWithValue("@browserName", p_newName.Trim());
         try
         {

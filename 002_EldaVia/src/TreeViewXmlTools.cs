@@ -24,20 +24,20 @@ namespace EldaVia
 
     const string XmlNodeTag = "node";
 
-    static StreamWriter sr;
+    static StreamWriter writer;
 
     #region Methods that alteratively reconstruct a tree from an xml file
     public static void exportToXml(TreeView tv, string filename)
     {
-      sr = new StreamWriter(filename, false, Encoding.UTF8);
-      sr.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
-      sr.WriteLine("<" + XmlConvert.EncodeName(tv.Nodes[0].Text) + ">");
+      writer = new StreamWriter(filename, false, Encoding.UTF8);
+      writer.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
+      writer.WriteLine("<" + XmlConvert.EncodeName(tv.Nodes[0].Text) + ">");
       foreach(TreeNode node in tv.Nodes)
       {
         saveNode(node.Nodes);
       }
-      sr.WriteLine("</" + XmlConvert.EncodeName(tv.Nodes[0].Text) + ">");
-      sr.Close();
+      writer.WriteLine("</" + XmlConvert.EncodeName(tv.Nodes[0].Text) + ">");
+      writer.Close();
     }
 
     private static void saveNode(TreeNodeCollection tnc)
@@ -46,13 +46,13 @@ namespace EldaVia
       {
         if(node.Nodes.Count > 0)
         {
-          sr.WriteLine("<" + XmlConvert.EncodeName(node.Text) + ">");
+          writer.WriteLine("<" + XmlConvert.EncodeName(node.Text) + ">");
           saveNode(node.Nodes);
-          sr.WriteLine("</" + XmlConvert.EncodeName(node.Text) + ">");
+          writer.WriteLine("</" + XmlConvert.EncodeName(node.Text) + ">");
         }
         else
         {
-          sr.WriteLine(System.Security.SecurityElement.Escape(node.Text));
+          writer.WriteLine(System.Security.SecurityElement.Escape(node.Text));
         }
       }
     }
@@ -73,8 +73,7 @@ namespace EldaVia
         // Otherwise we'll just add multiple root nodes
         Result.Nodes.Clear();
         Result.Nodes.Add(new TreeNode(XmlConvert.DecodeName(document.DocumentElement.Name)));
-        TreeNode tNode = new TreeNode();
-        tNode = Result.Nodes[0];
+        TreeNode tNode = Result.Nodes[0];
 
         Xml2TreeNode(document.DocumentElement, tNode);
 
@@ -129,28 +128,26 @@ namespace EldaVia
         TreeNode newlyCreatedTreeNode = null;
         int k = 0;
 
-        foreach(XElement var in xNode.Elements())
+        foreach(XElement element in xNode.Elements())
         {
-          if(var.Descendants().Count() > 0)
+          if(element.Descendants().Count() > 0)
           {
-            TreeNode newNode = treeNode.Nodes.Add(var.Name.ToString().Trim());
-            newNode.Nodes.Add(new TreeNode(var.FirstNode.ToString().Trim()));
+            TreeNode newNode = treeNode.Nodes.Add(element.Name.ToString().Trim());
+            newNode.Nodes.Add(new TreeNode(element.FirstNode.ToString().Trim()));
 
-            TreeNode tn = newNode;
-            treeNode.Nodes[k].Tag = tn.Tag = var.Attributes().ToList();  // add optional properties to node.Tag if exists
+            treeNode.Nodes[k].Tag = newNode.Tag = element.Attributes().ToList();  // add optional properties to node.Tag if exists
             newlyCreatedTreeNode = newNode;
           }
           else
           {
-            TreeNode newNode = treeNode.Nodes.Add(var.Name.ToString().Trim());
-            newNode.Nodes.Add(new TreeNode(var.Value.ToString().Trim()));
+            TreeNode newNode = treeNode.Nodes.Add(element.Name.ToString().Trim());
+            newNode.Nodes.Add(new TreeNode(element.Value.ToString().Trim()));
 
-            TreeNode tn = newNode;
-            treeNode.Nodes[k].Tag = tn.Tag = var.Attributes().ToList();  // add optional properties to node.Tag if exists
+            treeNode.Nodes[k].Tag = newNode.Tag = element.Attributes().ToList();  // add optional properties to node.Tag if exists
             newlyCreatedTreeNode = treeNode.Nodes[k++];
           }
 
-          Xml2TreeNode(var, newlyCreatedTreeNode);
+          Xml2TreeNode(element, newlyCreatedTreeNode);
         }
       }
     }
@@ -162,29 +159,27 @@ namespace EldaVia
         TreeNode newlyCreatedTreeNode = null;
         int k = 0;
 
-        foreach(XmlNode var in xNode.ChildNodes)
+        foreach(XmlNode childNode in xNode.ChildNodes)
         {
-          if(var.NodeType == XmlNodeType.Element)
+          if(childNode.NodeType == XmlNodeType.Element)
           {
-            if(var.SelectNodes("*").Count > 0)
+            if(childNode.SelectNodes("*").Count > 0)
             {
-              TreeNode newNode = treeNode.Nodes.Add(XmlConvert.DecodeName(var.Name).Trim());
+              TreeNode newNode = treeNode.Nodes.Add(XmlConvert.DecodeName(childNode.Name).Trim());
 
-              TreeNode tn = newNode;
-              treeNode.Nodes[k++].Tag = tn.Tag = var.Attributes;  // add optional properties to node.Tag if exists
+              treeNode.Nodes[k++].Tag = newNode.Tag = childNode.Attributes;  // add optional properties to node.Tag if exists
               newlyCreatedTreeNode = newNode;
             }
             else
             {
-              TreeNode newNode = treeNode.Nodes.Add(XmlConvert.DecodeName(var.Name).Trim());
-              newNode.Nodes.Add(new TreeNode(var.InnerText.Trim()));
+              TreeNode newNode = treeNode.Nodes.Add(XmlConvert.DecodeName(childNode.Name).Trim());
+              newNode.Nodes.Add(new TreeNode(childNode.InnerText.Trim()));
 
-              TreeNode tn = newNode;
-              treeNode.Nodes[k].Tag = tn.Tag = var.Attributes;  // add optional properties to node.Tag if exists
+              treeNode.Nodes[k].Tag = newNode.Tag = childNode.Attributes;  // add optional properties to node.Tag if exists
               newlyCreatedTreeNode = treeNode.Nodes[k++];
             }
 
-            Xml2TreeNode(var, newlyCreatedTreeNode);
+            Xml2TreeNode(childNode, newlyCreatedTreeNode);
           }
         }
       }

@@ -53,13 +53,13 @@ internal static class WebTools
       List<AutomationElement> ret = new();
 
       // Process names of the supported web browsers
-      string l_chromiumBrowsers = "chrome.brave.firefox.msedge.vivaldi.opera.idle.ldle";
+      string l_supportedBrowsers = "chrome.brave.firefox.msedge.vivaldi.opera.idle.ldle";
 
       string l_webBrowsers = p_browserName;
 
       if (p_browserName == string.Empty)
       {
-         l_webBrowsers = l_chromiumBrowsers;
+         l_webBrowsers = l_supportedBrowsers;
       }
 
       //-------------------------------------------------
@@ -121,8 +121,6 @@ internal static class WebTools
          }
       }
 
-      int l_webHistoryCount = ret.Count;
-
       return ret;
 
 
@@ -133,7 +131,7 @@ internal static class WebTools
    public static string? GetChromiumBrowserPage(string p_browserName)
    {
       // Process names of the supported web browsers
-      string l_chromiumBrowsers = "brave.firefox.edge.vivaldi.opera";
+      string l_supportedBrowsers = "brave.firefox.edge.vivaldi.opera";
 
 
 
@@ -141,7 +139,7 @@ internal static class WebTools
 
       if (p_browserName == string.Empty)
       {
-         l_webBrowsers = l_chromiumBrowsers;
+         l_webBrowsers = l_supportedBrowsers;
       }
 
       //------------------------------------
@@ -199,16 +197,16 @@ internal static class WebTools
       {
          // get default browser from registry
          var userChoice = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\Shell\Associations\UrlAssociations\http\UserChoice", false);
-         var value = userChoice.GetValue("ProgId");
+         var httpProgId = userChoice.GetValue("ProgId");
                                                 // e.g. 'ChromeHTML' or 'BraveHtml'
 
          userChoice = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\.htm\UserChoice", false);
-         var value2 = userChoice.GetValue("ProgId");
+         var htmProgId = userChoice.GetValue("ProgId");
 
-         rk = Registry.ClassesRoot.OpenSubKey((value2?.ToString() ?? "") + @"\shell\open\command", false);
+         rk = Registry.ClassesRoot.OpenSubKey((htmProgId?.ToString() ?? "") + @"\shell\open\command", false);
          if (rk == null)
          {
-            rk = Registry.ClassesRoot.OpenSubKey((value?.ToString() ?? "") + @"\shell\open\command", false);
+            rk = Registry.ClassesRoot.OpenSubKey((httpProgId?.ToString() ?? "") + @"\shell\open\command", false);
          }
 
 
