@@ -118,7 +118,6 @@ namespace EldaVia
         // InfoBox mode
         public static async Task ReportPageAvailability(string p_url, bool p_checkConnection)
         {
-            Font fontCourier = new Font("Arial", 10, FontStyle.Regular);
             if (p_url == string.Empty) { QuaneLio.Note.Display("No page found", 2000, Cursor.Position, QuaneLio.Note.ColorOrange); return; }
             string requestUrl = p_url, responseUrl = p_url;
             CheckResult result = CheckResult.OK;

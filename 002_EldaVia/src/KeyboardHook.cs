@@ -26,8 +26,8 @@ namespace EldaVia
         /// </summary>
         public bool RegisterHotKeys(IntPtr p_windowHandle, HotkeyModifierKeys p_modifier, char p_key, int p_id, bool p_onOff)
         {
-            KeyboardPointer poiner = new KeyboardPointer(System.Globalization.CultureInfo.CurrentCulture);
-            Keys key = poiner.GetKey(p_key, out Keys modifier);
+            KeyboardPointer keyboardPointer = new KeyboardPointer(System.Globalization.CultureInfo.CurrentCulture);
+            Keys key = keyboardPointer.GetKey(p_key, out Keys modifier);
             UnregisterHotKey(_window.Handle, p_id); // deregister hotkey, if it is set
             if ((modifier & Keys.Shift) != 0) p_modifier |= HotkeyModifierKeys.Shift;   // the layout needs it for the character
             if ((modifier & Keys.Control) != 0) p_modifier |= HotkeyModifierKeys.Control;
@@ -215,8 +215,8 @@ namespace EldaVia
             short vk = VkKeyScanEx(character, pointer);
             if (vk == -1)
             {
-                key = (System.Windows.Forms.Keys)0;
-                return (System.Windows.Forms.Keys)0;
+                key = System.Windows.Forms.Keys.None;
+                return System.Windows.Forms.Keys.None;
             }
             key = (System.Windows.Forms.Keys)(((vk & 0xFF00) << 8) | (vk & 0xFF));
             return key;

@@ -49,8 +49,8 @@ namespace EldaVia
         /// <summary>Set visible and enabled states of controls as necessary prior to show</summary>
         private void SetControlsState()
         {
-            lblcornerRadius.Visible = cmbStyle.SelectedIndex == 2;
-            numCornerRadius.Visible = cmbStyle.SelectedIndex == 2;
+            lblcornerRadius.Visible = cmbStyle.SelectedIndex == (int)IconStyles.RoundedCorners;
+            numCornerRadius.Visible = cmbStyle.SelectedIndex == (int)IconStyles.RoundedCorners;
             lblBorderColor.Visible = numBorderWidth.Value > 0;
             btnBorderColor.Visible = numBorderWidth.Value > 0;
         }
@@ -106,8 +106,7 @@ namespace EldaVia
             Pen BorderPen = new Pen(new SolidBrush(p_props.BorderColor), p_props.BorderWidth);
             BorderPen.Alignment = PenAlignment.Inset;
 
-            Rectangle Rect = new Rectangle(0, 0, BitmapSize, BitmapSize);
-            Rectangle BitmapRect = new Rectangle(0, 0, 64, 64);
+            Rectangle BitmapRect = new Rectangle(0, 0, BitmapSize, BitmapSize);
 
             Size textSize = TextRenderer.MeasureText(p_props.IconText, p_props.TextFont, new Size(0, 0), TextFormatFlags.NoClipping);
             Point TextPosition = new Point(p_props.TextOffsetX + ((BitmapRect.Left + ((BitmapRect.Width - textSize.Width) / 2))), p_props.TextOffsetY + ((BitmapRect.Top + ((BitmapRect.Height - textSize.Height) / 2))));
@@ -140,7 +139,7 @@ namespace EldaVia
             StringFormat DrawFormat = new StringFormat();
             DrawFormat.Alignment = StringAlignment.Center;
             DrawFormat.LineAlignment = StringAlignment.Center;
-            graph.DrawString(p_props.IconText, p_props.TextFont, TextBrush, (RectangleF)TextRect, DrawFormat);
+            graph.DrawString(p_props.IconText, p_props.TextFont, TextBrush, TextRect, DrawFormat);
 
             return vResultBitmap;
         }
@@ -240,7 +239,6 @@ namespace EldaVia
             using Pen BorderPen = new Pen(btnBorderColor.BackColor, CurrentIconProps.BorderWidth);
             BorderPen.Alignment = PenAlignment.Inset;
 
-            Rectangle Rect = new Rectangle(0, 0, IconSize, IconSize);
             Rectangle BitmapRect = new Rectangle(0, 0, IconSize, IconSize);
 
             Size textSize = TextRenderer.MeasureText(txbText.Text, textFont, new Size(0, 0), TextFormatFlags.NoClipping);
@@ -275,7 +273,7 @@ namespace EldaVia
             using StringFormat DrawFormat = new StringFormat();
             DrawFormat.Alignment = StringAlignment.Center;
             DrawFormat.LineAlignment = StringAlignment.Center;
-            graph.DrawString(txbText.Text, textFont, TextBrush, (RectangleF)TextRect, DrawFormat);
+            graph.DrawString(txbText.Text, textFont, TextBrush, TextRect, DrawFormat);
 
             pxbPreview.BackgroundImage?.Dispose();
             pxbPreview.BackgroundImage = vResultBitmap;
@@ -305,8 +303,8 @@ namespace EldaVia
         /// <summary>Handle a change in Font size</summary>
         private void numFontSize_ValueChanged(object sender, EventArgs e)
         {
-            textFontSize = (decimal)this.numFontSize.Value;
-            textFont = new Font(textFont.FontFamily, (float)(float)textFontSize, textFont.Style);
+            textFontSize = this.numFontSize.Value;
+            textFont = new Font(textFont.FontFamily, (float)textFontSize, textFont.Style);
             this.CurrentIconProps.TextFont = textFont;
             PaintIcon();
         }
@@ -318,7 +316,7 @@ namespace EldaVia
             // fall back to rounded corners when nothing is selected
             if (cmbStyle.SelectedIndex == -1)
             {
-                cmbStyle.SelectedIndex = 2;
+                cmbStyle.SelectedIndex = (int)IconStyles.RoundedCorners;
             }
 
             CurrentStyle = (IconStyles)cmbStyle.SelectedIndex;

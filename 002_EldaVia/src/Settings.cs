@@ -196,8 +196,7 @@ internal class Settings
 
         try
         {
-            using var cmd = (System.Data.Common.DbCommand)
-                new System.Data.SQLite.SQLiteCommand(DbManage.cnMainConnection);
+            using var cmd = new System.Data.SQLite.SQLiteCommand(DbManage.cnMainConnection);
 
             DbManage.OpenMainConnection("set246");
 
